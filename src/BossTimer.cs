@@ -27,9 +27,9 @@ public class BossTimer : MonoBehaviour
 
         int day = HamsterZombies.Model.PlayerState.GameState.Day;
         int firstBossTime = Player.Instance.GetDayToBoss(day, out bosses[0]);
-        // secondBossTime is counted from today: the first gap plus the gap that follows that
-        // boss's day.
-        int secondBossTime = firstBossTime + Player.Instance.GetDayToBoss(firstBossTime + day + 1, out bosses[1]);
+        // secondBossTime is counted from today: the first gap, one day more for the day after
+        // that boss, and the gap from that day on.
+        int secondBossTime = firstBossTime + 1 + Player.Instance.GetDayToBoss(firstBossTime + day + 1, out bosses[1]);
 
 
         _BossIndicator[0].gameObject.SetActive(false);

@@ -1,5 +1,6 @@
 using HamsterZombies;
 using HamsterZombies.Model;
+using HamsterZombies.Scriptables;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;

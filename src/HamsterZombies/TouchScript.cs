@@ -1,5 +1,4 @@
 using HamsterZombies;
-using Managers;
 using UnityEngine;
 
 namespace HamsterZombies

@@ -26,7 +26,7 @@ namespace HamsterZombies.UI
             }
             else
             {
-                Player.Instance.ExitChallenge();
+                Player.Instance.ExitChallenge(false);
             }
         }
     }

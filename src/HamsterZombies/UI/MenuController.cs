@@ -1,5 +1,4 @@
 using System.Collections;
-using DG.Tweening;
 using GameGrind;
 using HamsterZombies.Model;
 using HamsterZombies.Utils;
@@ -39,6 +38,7 @@ namespace HamsterZombies.UI
             LoadDefaultState();
 
             startGame.onClick.AddListener(StartGameAction);
+            showChallenges.onClick.AddListener(StartChallengesAction);
         }
         
         private void StartGameAction()

@@ -137,12 +137,12 @@ namespace HamsterZombies.UI
         }
 
         /// <summary>
-        /// Flips the stored flag. Any value other than 1, including a missing key read as 0, turns
-        /// vibrations on.
+        /// Flips the stored flag. A missing key reads as 1, as in VibrationsManager; any other value
+        /// than 1 turns vibrations on.
         /// </summary>
         public void VibrationValueChanged()
         {
-            if (PlayerPrefs.GetInt(Consts.Settings_Vibrations) == 1)
+            if (PlayerPrefs.GetInt(Consts.Settings_Vibrations, 1) == 1)
             {
                 VibrationsOff();
             }
@@ -154,8 +154,8 @@ namespace HamsterZombies.UI
 
         private void SetUpVibrations()
         {
-            // A missing key reads as 0, so vibrations start displayed as off.
-            if (PlayerPrefs.GetInt(Consts.Settings_Vibrations) > 0)
+            // A missing key reads as 1, as in VibrationsManager, so vibrations start displayed as on.
+            if (PlayerPrefs.GetInt(Consts.Settings_Vibrations, 1) > 0)
             {
                 DisplayVibrationToggle(true);
             }

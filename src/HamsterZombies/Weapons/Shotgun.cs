@@ -1,4 +1,5 @@
 using HamsterZombies.Common;
+using HamsterZombies.Zombies;
 using UnityEngine;
 
 namespace HamsterZombies.Weapons

@@ -22,6 +22,7 @@ namespace HamsterZombies.UI.Challenges
 
         private void Start()
         {
+            closeButton.onClick.AddListener(CloseChallengesAction);
             var data = DebugLoadJson();
             foreach (var gameMode in data)
             {

@@ -1,0 +1,8 @@
+namespace HamsterZombies.Common
+{
+    public interface ISaveable
+    {
+        void Load();
+        void Save();
+    }
+}

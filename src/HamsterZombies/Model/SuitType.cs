@@ -1,0 +1,11 @@
+namespace HamsterZombies.Model
+{
+    public enum SuitType
+    {
+        None,
+        Soldier,
+        Archer,
+        Elegant,
+        Viking
+    }
+}

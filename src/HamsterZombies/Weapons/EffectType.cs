@@ -1,0 +1,9 @@
+namespace HamsterZombies.Weapons
+{
+    public enum EffectType
+    {
+        GoldenBig,
+        GoldenMedium,
+        GoldenSmall
+    }
+}
