@@ -124,8 +124,11 @@ namespace Example
             return string.Join("\n", found.Select((g, i) =>
             {
                 var p = g.transform.position;
-                return string.Format(CultureInfo.InvariantCulture, "{0} #{1}: ({2:0.##}, {3:0.##}, {4:0.##}) {5}",
-                    name, i + 1, p.x, p.y, p.z, g.activeInHierarchy ? "active" : "inactive");
+                var parent = g.transform.parent;
+                return string.Format(CultureInfo.InvariantCulture, "{0} #{1}: ({2:0.##}, {3:0.##}, {4:0.##}) {5}{6}",
+                    name, i + 1, p.x, p.y, p.z,
+                    g.activeInHierarchy ? "active" : g.activeSelf ? "hidden" : "inactive",
+                    parent ? ", child " + g.transform.GetSiblingIndex() + " of " + parent.name : "");
             }));
         }
 

@@ -36,14 +36,4 @@ namespace Example
             Set(challenges, "closeButton", Widget<Button>("closeButton", challenges.transform));
         }
     }
-
-    public static class GameScenes
-    {
-        // Registers the builders of the two scenes with the engine stand-in.
-        public static void Register()
-        {
-            EngineHost.RegisterScene("MenuScene", MenuScene.Build);
-            EngineHost.RegisterScene("SampleScene", SampleScene.Build);
-        }
-    }
 }

@@ -38,4 +38,14 @@ namespace Example
             return 0;
         }
     }
+
+    public static class GameScenes
+    {
+        // Registers the builders of the two scenes with the engine stand-in.
+        public static void Register()
+        {
+            EngineHost.RegisterScene("MenuScene", MenuScene.Build);
+            EngineHost.RegisterScene("SampleScene", SampleScene.Build);
+        }
+    }
 }

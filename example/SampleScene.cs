@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Anima2D;
 using HamsterZombies;
 using HamsterZombies.Hamsters;
 using HamsterZombies.UI;
@@ -112,6 +113,7 @@ namespace Example
             var fortress = fortressObject.Add<HamsterFortress>(("hamsterKing", king), ("kingSpot", kingSpot),
                 ("castleExit", castleExit.AddComponent<CastleExit>()), ("_Doorway", doorway.transform), ("kingLight", kingLight));
             Set(king, "fortress", fortress);
+            KingRig(kingObject.transform, king.grabPoint);
             var shadow = Art("kingShadow", f);
             shadow.gameObject.Add<Follow>(("target", kingObject.transform), ("offset", new Vector3(0, -0.3f, 0.1f)));
 
@@ -158,7 +160,7 @@ namespace Example
             adsOffer.damageDialog = Sprite("adsDamage");
             adsOffer.jewelsDialog = Sprite("adsJewels");
 
-            var levelReward = Ui("levelReward", canvas).AddComponent<LevelRewardController>();
+            var levelReward = Ui("lvlRewardController", canvas).AddComponent<LevelRewardController>();
             levelReward.getRewardButton = Widget<Button>("getRewardButton", levelReward.transform, false);
             Wire(levelReward.getRewardButton, levelReward.DisplayRewardDialog);
             levelReward.levelPanel = Fill(Ui("levelPanel", levelReward.transform, false).AddComponent<RewardDialog>());
@@ -233,7 +235,7 @@ namespace Example
             Set(floating, "floatingTextPrefab", Assets.FloatingText());
 
             // Dialogs
-            var rewind = Dialog<RewindController>("rewind", canvas, out var rewindWindow, "Display", "DisplayExit");
+            var rewind = Dialog<RewindController>("rewindController", canvas, out _, "Display", "DisplayExit");
             EngineHost.AddStateBehaviour(rewind.GetComponent<Animator>(), "DisplayExit", new RewindAnimBehaviour());
             var bossLost = Dialog<BossLostDialog>("bossLostDialog", canvas, out _);
             var idleIncome = Dialog<IdleIncomeDialog>("idleIncomeDialog", canvas, out _);
@@ -243,7 +245,7 @@ namespace Example
             Set(nuke, "_DialogPanel", nukePanel);
             Fill(nuke, nukePanel.transform);
 
-            var adsDialog = Ui("adsDialogController", canvas).AddComponent<AdsDialogController>();
+            var adsDialog = Ui("dialogController", canvas).AddComponent<AdsDialogController>();
             adsDialog.adsDialog = Widget<RectTransform>("adsDialog", adsDialog.transform, false);
             var getBonus = Widget<Button>("getBonusButton", adsDialog.adsDialog);
             Set(adsDialog, "getBonusButton", getBonus);
@@ -334,6 +336,33 @@ namespace Example
             var r = Obj(name, parent).AddComponent<SpriteRenderer>();
             r.sprite = Sprite("background", 6.4f, 12.4f);
             return r;
+        }
+
+        // The king's bones: an arm (two-bone limb IK reaching for the grab point) and a tail (CCD IK),
+        // updated in order by an IK group; a control follows the hand.
+        static void KingRig(Transform king, Transform grabPoint)
+        {
+            var rig = Obj("kingRig", king);
+            var arm = Obj("arm", rig.transform, 0.15f, 0.05f).AddComponent<Bone2D>();
+            var hand = Obj("hand", arm.transform, 0.2f, 0f).AddComponent<Bone2D>();
+            arm.length = hand.length = 0.2f;
+            var tail = new List<Bone2D>();
+            for (int i = 0; i < 3; i++)
+            {
+                var bone = Obj("tail" + (i + 1), i == 0 ? rig.transform : tail[i - 1].transform, i == 0 ? -0.1f : 0.1f, i == 0 ? -0.2f : 0f).AddComponent<Bone2D>();
+                bone.length = 0.1f;
+                tail.Add(bone);
+            }
+            SolverPose Pose(Bone2D b) => new SolverPose { bone = b };
+            var armIk = Obj("armIk", rig.transform).AddComponent<Ik2D>();
+            armIk.target = grabPoint;
+            armIk.solver = new IkSolver2DLimb { rootBone = arm, solverPoses = new List<SolverPose> { Pose(arm), Pose(hand) } };
+            var tailIk = Obj("tailIk", rig.transform).AddComponent<Ik2D>();
+            tailIk.target = Obj("tailTarget", rig.transform, -0.4f, -0.3f).transform;
+            tailIk.solver = new IkSolver2DCCD { rootBone = tail[0], solverPoses = tail.Select(Pose).ToList() };
+            rig.Add<IkGroup>(("m_IkComponents", new List<Ik2D> { armIk, tailIk }));
+            rig.Add<PoseManager>(("m_Poses", new List<Pose>()));
+            Obj("handControl", rig.transform).Add<Control>(("m_BoneTransform", hand.transform));
         }
 
         static void Wall(string name, Transform parent, string tag, float x, float y, float w, float h)

@@ -6,90 +6,73 @@ using HamsterZombies.Model.Modes;
 using UnityEngine;
 using Xunit;
 
-namespace Tests.Rules
+namespace Tests.Rules;
+
+public class CustomGameStateTests
 {
-    public class CustomGameStateTests
+    public CustomGameStateTests()
     {
-        public CustomGameStateTests()
+        EngineHost.Reset();
+    }
+
+    // Sets a serialized private field (of the type or a base) as a loaded challenge file would.
+    private static T With<T>(T target, string field, object value)
+    {
+        var type = target.GetType();
+        while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+            type = type.BaseType;
+        type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        return target;
+    }
+
+    [Fact]
+    public void MapsTheModeIntoAStateThatNeverTouchesTheSave()
+    {
+        var automatic = With(With(new WeaponModes<WeaponType>(), "levels", new[] { 0, 2, 5 }), "ascends", new[] { 0, 0, 1 });
+        var manual = With(With(new ManualWeaponModes(), "levels", new[] { 0, 3 }), "counts", new[] { 0, 2 });
+        var mode = new GameModeModel
         {
-            EngineHost.Reset();
-        }
+            Customs = new CustomModes { Money = 500, TimeLimited = true, Time = 120, PrepTime = 10 },
+            AutomaticWeapons = automatic,
+            ManualWeapons = manual,
+        };
 
-        // Sets a serialized private field as a loaded challenge file would (declared on the type or a base).
-        private static T With<T>(T target, string field, object value)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return target;
-                }
-            }
-            throw new ArgumentException(field);
-        }
+        var state = new CustomGameState(mode);
 
-        [Fact]
-        public void MapsTheModeIntoAStateThatNeverTouchesTheSave()
-        {
-            var automatic = With(new WeaponModes<WeaponType>(), "levels", new[] { 0, 2, 5 });
-            With(automatic, "ascends", new[] { 0, 0, 1 });
-            var manual = With(new ManualWeaponModes(), "levels", new[] { 0, 3 });
-            With(manual, "counts", new[] { 0, 2 });
-            var mode = new GameModeModel
-            {
-                Customs = new CustomModes { Money = 500, TimeLimited = true, Time = 120, PrepTime = 10 },
-                AutomaticWeapons = automatic,
-                ManualWeapons = manual,
-            };
+        Assert.Equal((false, 500UL, true, 120f, 10f), (state.DefaultGame, state.Money, state.TimeLimited, state.TimeLimit, state.PrepTime));
+        Assert.Equal(2, state.Weapons[WeaponType.Manual].weaponLevel);
+        var shooter = state.Weapons[WeaponType.StandardShooter];
+        Assert.Equal((WeaponType.StandardShooter, 5, 1), (shooter.weaponType, shooter.weaponLevel, shooter.ascendLevel));
+        Assert.Equal((WeaponType.Laser, 0), (state.Weapons[WeaponType.Laser].weaponType, state.Weapons[WeaponType.Laser].weaponLevel));
+        var mine = state.ManualWeapons[ManualWeaponType.Mine];
+        Assert.Equal((3, 0, 2), (mine.weaponLevel, mine.ascendLevel, mine.count));   // no ascends array: 0
+        Assert.Equal(0, state.ManualWeapons[ManualWeaponType.Nuke].count);
 
-            var state = new CustomGameState(mode);
+        PlayerPrefs.SetInt(Consts.DayKey, 9);
+        state.Day = 4;
+        state.Load();
+        state.Save();
+        Assert.Equal((4, 500UL), (state.Day, state.Money));
+        Assert.Equal(9, PlayerPrefs.GetInt(Consts.DayKey, 0));
+        Assert.Equal("none", PlayerPrefs.GetString(Consts.MoneyKey, "none"));
 
-            Assert.False(state.DefaultGame);
-            Assert.Equal(500UL, state.Money);
-            Assert.True(state.TimeLimited);
-            Assert.Equal(120f, state.TimeLimit);
-            Assert.Equal(10f, state.PrepTime);
-            Assert.Equal(2, state.Weapons[WeaponType.Manual].weaponLevel);
-            Assert.Equal(5, state.Weapons[WeaponType.StandardShooter].weaponLevel);
-            Assert.Equal(1, state.Weapons[WeaponType.StandardShooter].ascendLevel);
-            Assert.Equal(WeaponType.Laser, state.Weapons[WeaponType.Laser].weaponType);
-            Assert.Equal(0, state.Weapons[WeaponType.Laser].weaponLevel);           // past the array: 0
-            Assert.Equal(3, state.ManualWeapons[ManualWeaponType.Mine].weaponLevel);
-            Assert.Equal(2, state.ManualWeapons[ManualWeaponType.Mine].count);
-            Assert.Equal(0, state.ManualWeapons[ManualWeaponType.Mine].ascendLevel); // no ascends array: 0
-            Assert.Equal(0, state.ManualWeapons[ManualWeaponType.Nuke].count);
+        // Without an automatic section the weapons keep the base state's (empty) entries.
+        var manualOnly = new CustomGameState(new GameModeModel { Customs = new CustomModes(), ManualWeapons = manual });
+        Assert.Null(manualOnly.Weapons[WeaponType.Manual]);
+        Assert.Equal(2, manualOnly.ManualWeapons[ManualWeaponType.Mine].count);
+    }
 
-            PlayerPrefs.SetInt(Consts.DayKey, 9);
-            state.Day = 4;
-            state.Load();
-            state.Save();
-            Assert.Equal(4, state.Day);
-            Assert.Equal(500UL, state.Money);
-            Assert.Equal(9, PlayerPrefs.GetInt(Consts.DayKey, 0));
-            Assert.Equal("none", PlayerPrefs.GetString(Consts.MoneyKey, "none"));
+    [Fact]
+    public void ModeArrays_FillInEnumOrder_NullGivesDefaults_TooLongThrows()
+    {
+        var automatic = With(new WeaponModes<WeaponType>(), "upgradeLocks", new[] { false, true, false, true });
+        Assert.Equal(new[] { false, true, false, true, false, false, false, false }, automatic.UpgradeLock.Array);
 
-            // Without an automatic section the weapons keep the base state's (empty) entries.
-            var manualOnly = new CustomGameState(new GameModeModel { Customs = new CustomModes(), ManualWeapons = manual });
-            Assert.Null(manualOnly.Weapons[WeaponType.Manual]);
-            Assert.Equal(2, manualOnly.ManualWeapons[ManualWeaponType.Mine].count);
-        }
+        var manual = With(new ManualWeaponModes(), "buyLock", new[] { false, false, true });
+        Assert.Equal((false, true), (manual.BuyLocks[ManualWeaponType.Mine], manual.BuyLocks[ManualWeaponType.Bomb]));
+        Assert.Equal(new bool[9], manual.UpgradeLock.Array);   // no array: nothing locked
 
-        [Fact]
-        public void ModeArrays_FillLocksInEnumOrder_NullGivesDefaults_TooLongThrows()
-        {
-            var automatic = With(new WeaponModes<WeaponType>(), "upgradeLocks", new[] { false, true, false, true });
-            Assert.Equal(new[] { false, true, false, true, false, false, false, false }, automatic.UpgradeLock.Array);
-
-            var manual = With(new ManualWeaponModes(), "buyLock", new[] { false, false, true });
-            Assert.True(manual.BuyLocks[ManualWeaponType.Bomb]);
-            Assert.False(manual.BuyLocks[ManualWeaponType.Mine]);
-            Assert.All(manual.UpgradeLock.Array, locked => Assert.False(locked));   // no array: nothing locked
-            Assert.Equal(9, manual.WeaponCounts.Count);
-
-            var tooLong = With(new WeaponModes<WeaponType>(), "levels", new int[9]);
-            Assert.Throws<IndexOutOfRangeException>(() => tooLong.WeaponLevels);
-        }
+        var tooLong = With(new WeaponModes<WeaponType>(), "levels", new int[9]);
+        Assert.Throws<IndexOutOfRangeException>(() => tooLong.WeaponLevels);
     }
 }

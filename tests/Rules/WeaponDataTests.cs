@@ -1,95 +1,84 @@
 using HamsterZombies.Model;
 using Xunit;
 
-namespace Tests.Rules
+namespace Tests.Rules;
+
+public class WeaponDataTests
 {
-    public class WeaponDataTests
+    [Theory]
+    [InlineData(WeaponType.Manual, 0, 18f)]            // floor(0.8 * 1.4^4) = 3, + 15 for the manual gun
+    [InlineData(WeaponType.StandardShooter, 0, 79f)]   // floor(0.8 * 2.8^4) = 49, + 30
+    [InlineData(WeaponType.StandardShooter, 1, 388f)]  // floor(0.8 * (2.8 + 4 * 0.45)^4) = 358, + 30
+    public void BaseCost_GrowsWithTypeAndAscend(WeaponType type, int ascend, float expected)
     {
-        [Theory]
-        [InlineData(WeaponType.Manual, 0, 18f)]            // floor(0.8 * 1.4^4) = 3, + 15 for the manual gun
-        [InlineData(WeaponType.StandardShooter, 0, 79f)]   // floor(0.8 * 2.8^4) = 49, + 30
-        [InlineData(WeaponType.StandardShooter, 1, 388f)]  // floor(0.8 * (2.8 + 1.8)^4) = 358, + 30
-        public void BaseCost_GrowsWithTypeAndAscend(WeaponType type, int ascend, float expected)
-        {
-            var weapon = new WeaponData { weaponType = type, ascendLevel = ascend };
-
-            Assert.Equal(expected, weapon.BaseCost);
-        }
-
-        [Fact]
-        public void LevelsAndAscendsScaleCostDamageAndReload()
-        {
-            var weapon = new WeaponData
-            {
-                weaponType = WeaponType.StandardShooter, // base cost 79
-                costIncreaseMultiplier = 1.1f,
-                baseDamage = 10,
-                damageIncreaseMultiplier = 1.5f,
-                baseReloadTime = 2,
-            };
-            Assert.Equal(79UL, weapon.UpgradeCost);
-            Assert.Equal(10f * 1.5f, weapon.Damage);
-            Assert.Equal(2f, weapon.ReloadTime);
-            Assert.Equal(2686UL, weapon.AscendCost);             // 79 * 1.1^37 = 2686.3
-
-            weapon.weaponLevel = 5;
-            Assert.Equal(116UL, weapon.UpgradeCost);             // ceil(79 * 1.1^(5 * 0.8)) = ceil(115.66)
-            Assert.Equal(2686UL, weapon.AscendCost);             // the level does not count
-
-            weapon.weaponLevel = 3;
-            Assert.Equal(60f, weapon.Damage, 3);                 // 10 * 4 * 1.5
-            weapon.ascendLevel = 2;
-            Assert.Equal(1060f, weapon.Damage, 3);               // + 10 * 50 * 2
-
-            weapon.weaponLevel = 10;
-            weapon.ascendLevel = 0;
-            Assert.Equal(1.921424f, weapon.ReloadTime, 4);       // 2 * 0.996^10
-            weapon.ascendLevel = 2;
-            Assert.Equal(1.808764f, weapon.ReloadTime, 4);       // 2 * 0.990^10
-        }
+        Assert.Equal(expected, new WeaponData { weaponType = type, ascendLevel = ascend }.BaseCost);
     }
 
-    public class ManualWeaponDataTests
+    [Fact]
+    public void LevelsAndAscendsScaleCostDamageAndReload()
     {
-        [Theory]
-        [InlineData(ManualWeaponType.Mine, 0, 0)]
-        [InlineData(ManualWeaponType.Mine, 5, 3)]    // ceil(5 / 2)
-        [InlineData(ManualWeaponType.Bomb, 5, 2)]    // ceil(5 / 4)
-        [InlineData(ManualWeaponType.Mine, 40, 10)]  // capped at 10
-        public void MaxCount_IsLevelOverTwiceTheTypeCappedAtTen(ManualWeaponType type, int level, int expected)
+        var weapon = new WeaponData
         {
-            var weapon = new ManualWeaponData { weaponType = type, weaponLevel = level };
+            weaponType = WeaponType.StandardShooter, // base cost 79
+            costIncreaseMultiplier = 1.1f,
+            baseDamage = 10,
+            damageIncreaseMultiplier = 1.5f,
+            baseReloadTime = 2,
+        };
+        Assert.Equal((79UL, 2686UL), (weapon.UpgradeCost, weapon.AscendCost));   // 79 * 1.1^37 = 2686.3
+        Assert.Equal((15f, 2f), (weapon.Damage, weapon.ReloadTime));
 
-            Assert.Equal(expected, weapon.maxCount);
-        }
+        weapon.weaponLevel = 5;
+        Assert.Equal((116UL, 2686UL), (weapon.UpgradeCost, weapon.AscendCost));  // ceil(79 * 1.1^(5 * 0.8)); the level does not count
 
-        [Fact]
-        public void LevelsAndAscendsScaleCostDamageAndUseTime()
+        weapon.weaponLevel = 3;
+        Assert.Equal(60f, weapon.Damage, 3);              // 10 * 4 * 1.5
+        weapon.ascendLevel = 2;
+        Assert.Equal(1060f, weapon.Damage, 3);            // + 10 * 50 * 2
+
+        weapon.weaponLevel = 10;
+        Assert.Equal(1.808764f, weapon.ReloadTime, 4);    // 2 * 0.990^10
+        weapon.ascendLevel = 0;
+        Assert.Equal(1.921424f, weapon.ReloadTime, 4);    // 2 * 0.996^10
+    }
+}
+
+public class ManualWeaponDataTests
+{
+    [Theory]
+    [InlineData(ManualWeaponType.Mine, 0, 0)]
+    [InlineData(ManualWeaponType.Mine, 5, 3)]    // ceil(5 / 2)
+    [InlineData(ManualWeaponType.Bomb, 5, 2)]    // ceil(5 / 4)
+    [InlineData(ManualWeaponType.Mine, 40, 10)]  // capped at 10
+    public void MaxCount_IsLevelOverTwiceTheTypeCappedAtTen(ManualWeaponType type, int level, int expected)
+    {
+        Assert.Equal(expected, new ManualWeaponData { weaponType = type, weaponLevel = level }.maxCount);
+    }
+
+    [Fact]
+    public void LevelsAndAscendsScaleCostDamageAndUseTime()
+    {
+        var weapon = new ManualWeaponData
         {
-            var weapon = new ManualWeaponData
-            {
-                weaponType = ManualWeaponType.Bomb,
-                baseUpgradeCost = 100,
-                upgradeCostIncraseMultiplier = 1.5f,
-                baseDamage = 8,
-                baseUseTime = 10,
-            };
-            Assert.Equal(150UL, weapon.UpgradeCost);     // the cost of level 1
-            Assert.Equal(1f, weapon.Damage);             // 8 * 1 / 8
-            Assert.Equal(10f, weapon.UseTime);
+            weaponType = ManualWeaponType.Bomb,
+            baseUpgradeCost = 100,
+            upgradeCostIncraseMultiplier = 1.5f,
+            baseDamage = 8,
+            baseUseTime = 10,
+        };
+        Assert.Equal((150UL, 1f, 10f), (weapon.UpgradeCost, weapon.Damage, weapon.UseTime));  // the cost of level 1; 8 * 1 / 8
 
-            weapon.weaponLevel = 2;
-            Assert.Equal(338UL, weapon.UpgradeCost);     // ceil(100 * 1.5^3)
+        weapon.weaponLevel = 2;
+        Assert.Equal(338UL, weapon.UpgradeCost);     // ceil(100 * 1.5^3)
 
-            weapon.weaponLevel = 7;
-            weapon.ascendLevel = 1;
-            Assert.Equal(128f, weapon.Damage, 3);        // 8 * 8 / 8 + 8 * 15
-            weapon.weaponLevel = 4;
-            Assert.Equal(16f, weapon.UseTime, 3);        // 10 + 4 * 1.5
+        weapon.weaponLevel = 7;
+        weapon.ascendLevel = 1;
+        Assert.Equal(128f, weapon.Damage, 3);        // 8 * 8 / 8 + 8 * 15
+        weapon.weaponLevel = 4;
+        Assert.Equal(16f, weapon.UseTime, 3);        // 10 + 4 * 1.5
 
-            weapon.baseUpgradeCost = 10;
-            weapon.upgradeCostIncraseMultiplier = 1.1f;
-            Assert.Equal(12718UL, weapon.AscendCost);    // 10 * 1.1^75 = 12718.9, whatever the level
-        }
+        weapon.baseUpgradeCost = 10;
+        weapon.upgradeCostIncraseMultiplier = 1.1f;
+        Assert.Equal(12718UL, weapon.AscendCost);    // 10 * 1.1^75 = 12718.9, whatever the level
     }
 }

@@ -48,6 +48,7 @@ namespace UnityEngine
             Platform = RuntimePlatform.Android;
             DataPath = DefaultDataPath;
             Random.ResetState();
+            AudioListener.ResetState();
             PhysicsWorld.Reset();
             AnimatorWorld.Reset();
         }

@@ -10,7 +10,7 @@ namespace HamsterZombies.UI.Panels
         [SerializeField]
         private Image newManualMark;
 
-        private List<int> markLevels;
+        private List<int> markLevels = new List<int>();
         private int currentDay = 1;
 
         private void Start()
