@@ -8,10 +8,7 @@ namespace Tests.Rules;
 
 public class BonusContainerTests
 {
-    public BonusContainerTests()
-    {
-        EngineHost.Reset();
-    }
+    public BonusContainerTests() => EngineHost.Reset();
 
     [Fact]
     public void BonusesWaitUntilStarted_ThenMultiplyIntoTheTotal()

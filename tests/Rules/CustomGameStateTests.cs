@@ -10,10 +10,7 @@ namespace Tests.Rules;
 
 public class CustomGameStateTests
 {
-    public CustomGameStateTests()
-    {
-        EngineHost.Reset();
-    }
+    public CustomGameStateTests() => EngineHost.Reset();
 
     // Sets a serialized private field (of the type or a base) as a loaded challenge file would.
     private static T With<T>(T target, string field, object value)
@@ -30,12 +27,8 @@ public class CustomGameStateTests
     {
         var automatic = With(With(new WeaponModes<WeaponType>(), "levels", new[] { 0, 2, 5 }), "ascends", new[] { 0, 0, 1 });
         var manual = With(With(new ManualWeaponModes(), "levels", new[] { 0, 3 }), "counts", new[] { 0, 2 });
-        var mode = new GameModeModel
-        {
-            Customs = new CustomModes { Money = 500, TimeLimited = true, Time = 120, PrepTime = 10 },
-            AutomaticWeapons = automatic,
-            ManualWeapons = manual,
-        };
+        var mode = new GameModeModel { Customs = new CustomModes { Money = 500, TimeLimited = true, Time = 120, PrepTime = 10 },
+            AutomaticWeapons = automatic, ManualWeapons = manual };
 
         var state = new CustomGameState(mode);
 

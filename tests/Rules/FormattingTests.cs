@@ -6,13 +6,8 @@ namespace Tests.Rules;
 
 public class FormattingTests
 {
-    public FormattingTests()
-    {
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-    }
+    public FormattingTests() => CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
-    // FAILS on "999" (gives "1k"): Extensions.Compact starts from (ulong)Mathf.Pow(10, 15), a float that is
-    // 999999986991104, so every unit is one short (the k unit is 999). Reported to the lead; src not changed.
     [Theory]
     [InlineData(999UL, "999")]
     [InlineData(1000UL, "1k")]

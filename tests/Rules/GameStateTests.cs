@@ -7,10 +7,7 @@ namespace Tests.Rules;
 
 public class GameStateTests
 {
-    public GameStateTests()
-    {
-        EngineHost.Reset();
-    }
+    public GameStateTests() => EngineHost.Reset();
 
     [Fact]
     public void Load_FallsBackToTheFreshGame()

@@ -26,17 +26,10 @@ public class MapGridTests
         EngineHost.Step(); // Start
     }
 
-    private static Transform Corner(float x, float y)
-    {
-        var corner = new GameObject("corner").transform;
-        corner.position = new Vector3(x, y, 0);
-        return corner;
-    }
+    private static Transform Corner(float x, float y) => new GameObject("corner") { transform = { position = new Vector3(x, y, 0) } }.transform;
 
-    private void Set(string field, object value)
-    {
+    private void Set(string field, object value) =>
         typeof(MapGrid).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(grid, value);
-    }
 
     [Fact]
     public void CellsConvertBetweenGridAndWorld_OutsideThrows()

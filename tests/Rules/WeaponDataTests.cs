@@ -17,14 +17,8 @@ public class WeaponDataTests
     [Fact]
     public void LevelsAndAscendsScaleCostDamageAndReload()
     {
-        var weapon = new WeaponData
-        {
-            weaponType = WeaponType.StandardShooter, // base cost 79
-            costIncreaseMultiplier = 1.1f,
-            baseDamage = 10,
-            damageIncreaseMultiplier = 1.5f,
-            baseReloadTime = 2,
-        };
+        var weapon = new WeaponData { weaponType = WeaponType.StandardShooter, costIncreaseMultiplier = 1.1f,  // base cost 79
+            baseDamage = 10, damageIncreaseMultiplier = 1.5f, baseReloadTime = 2 };
         Assert.Equal((79UL, 2686UL), (weapon.UpgradeCost, weapon.AscendCost));   // 79 * 1.1^37 = 2686.3
         Assert.Equal((15f, 2f), (weapon.Damage, weapon.ReloadTime));
 
@@ -58,14 +52,8 @@ public class ManualWeaponDataTests
     [Fact]
     public void LevelsAndAscendsScaleCostDamageAndUseTime()
     {
-        var weapon = new ManualWeaponData
-        {
-            weaponType = ManualWeaponType.Bomb,
-            baseUpgradeCost = 100,
-            upgradeCostIncraseMultiplier = 1.5f,
-            baseDamage = 8,
-            baseUseTime = 10,
-        };
+        var weapon = new ManualWeaponData { weaponType = ManualWeaponType.Bomb, baseUpgradeCost = 100,
+            upgradeCostIncraseMultiplier = 1.5f, baseDamage = 8, baseUseTime = 10 };
         Assert.Equal((150UL, 1f, 10f), (weapon.UpgradeCost, weapon.Damage, weapon.UseTime));  // the cost of level 1; 8 * 1 / 8
 
         weapon.weaponLevel = 2;

@@ -12,7 +12,7 @@ namespace HamsterZombies.Utils
         /// </summary>
         public static string Compact(this ulong value)
         {
-            ulong unit = (ulong)Mathf.Pow(10, 15);
+            ulong unit = 1000000000000000;
             if (value >= unit)
                 return string.Format("{0:###.#}q", (float)value / unit);
             unit /= 1000;
