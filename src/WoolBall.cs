@@ -25,6 +25,7 @@ public class WoolBall : ManualWeapon
     public override void Use()
     {
         base.Use();
+        _Time = 0;
         GetComponent<Collider2D>().enabled = true;
         _RBody = GetComponent<Rigidbody2D>();
         // Registered before removal so the manager can reference the active ball.

@@ -38,9 +38,11 @@ namespace Tests.Jobs
             return done();
         }
 
+        // A saved, started x2 bonus with 3700 s left.
+        internal const string ActiveBonus = "{\"waiting\":[],\"active\":[{\"value\":2.0,\"remainingTime\":3700.0,\"started\":true}]}";
+
         static Vector3 KingPosition => Find("hamsterKing").transform.position;
 
-        // ---- Job 1 ----
         [Fact]
         public void StartGame_ReloadsTheSave_ShowsTheLoadingPercentage_AndLoadsTheGameScene()
         {
@@ -62,19 +64,18 @@ namespace Tests.Jobs
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 
-        // ---- Job 2 ----
         [Fact]
         public void Challenges_ListsOnePanelPerMode_LocksByDay_Closes_AndStartsTheChosenMode()
         {
-            Start("MenuScene", () => PlayerPrefs.SetInt("day", 3));
+            Start("MenuScene", () => PlayerPrefs.SetInt("day", 1));
             Do("click showChallenges", "wait 0.1");
 
             Assert.Equal(2, Count("ChallengePanel(Clone)"));
             Assert.Equal(new[] { "Warm Up", "Against the Clock" }, new[] { Text("title", 1), Text("title", 2) });
             Assert.StartsWith("Two short waves", Text("description", 1));
             Assert.Equal("20", Text("reward", 2));
-            Assert.False(Shown("requiredDayPanel", 1));   // required day 1 <= day 3
-            Assert.True(Shown("requiredDayPanel", 2));    // required day 5 > day 3
+            Assert.False(Shown("requiredDayPanel", 1));   // required day 1, day 1: open
+            Assert.True(Shown("requiredDayPanel", 2));    // required day 5: locked
             Assert.Equal("Rech day 5\nin Main Game", Text("requiredDayInfo", 2));
 
             Do("click closeButton");
@@ -89,7 +90,6 @@ namespace Tests.Jobs
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 
-        // ---- Job 3 ----
         [Fact]
         public void GameStart_BuildsTheSlots_LoadsTheSave_ServesIdleIncome_AndCountsLevelOneDown()
         {
@@ -97,21 +97,22 @@ namespace Tests.Jobs
             {
                 PlayerPrefs.SetInt("day", 3);
                 PlayerPrefs.SetInt("StandardShooter_weaponLevel", 2);
-                PlayerPrefs.SetInt("suit", 1);
+                PlayerPrefs.SetInt("suit", 1);   // army
                 PlayerPrefs.SetInt("Zombie2", 10);
                 PlayerPrefs.SetInt("Mine_manualWeaponLevel", 3);
                 PlayerPrefs.SetFloat("set_music", 0.4f);
                 PlayerPrefs.SetFloat("incomePerSecond", 10f);
-                PlayerPrefs.SetString("money", "0");
                 PlayerPrefs.SetString("lastActive", DateTime.Now.AddHours(-1).ToFileTime().ToString());
+                PlayerPrefs.SetString("damage_bonusContainer", ActiveBonus);
             });
             Do("wait 0.2");
+            Assert.Contains("Store initialised", Log.ToString());
 
             Assert.Equal(7, Count("WeaponSlot(Clone)", false));
             Assert.Equal(8, Count("ManualSlot(Clone)", false));
             Assert.True(Shown("StandardShooter(Clone)"));
             Assert.Null(Find("Shotgun(Clone)"));
-            Assert.Equal("suitSoldier", Find("StandardShooter(Clone)").transform.Find("hamster").GetComponent<SpriteRenderer>().sprite.name);
+            Assert.Equal("suitSoldier", Find("StandardShooter(Clone)").GetComponentsInChildren<SpriteRenderer>().Single(r => r.name == "hamster").sprite.name);
             Assert.True(PlayerState.DefeatedCats["Zombie2"]);
             Assert.False(PlayerState.DefeatedCats["Zombie1"]);
             Assert.Equal(0.4f, AudioListener.volume, 3);
@@ -126,16 +127,14 @@ namespace Tests.Jobs
             Do("wait 4.5");
             Assert.True(Object.FindObjectOfType<ZombieController>().LevelInProgress);
             Assert.True(WaitFor(() => Count("Zombie1(Clone)") + Count("Zombie2(Clone)") > 0, 2));
+            Assert.InRange(PlayerState.DamageBonuses.activeBonuses.Single().remainingTime, 90f, 96f);   // less the hour away and the time loop's 6 s
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 
-        // ---- Job 4 ----
         [Fact]
         public void LevelPlay_ZombiesWalkToTheKing_TheShooterKillsThem_KillsPayTimesTheMoneyBonus_TheLastWins()
         {
-            Start("SampleScene", () => { PlayerPrefs.SetInt("StandardShooter_weaponLevel", 1); PlayerPrefs.SetString("money", "0"); });
-            PlayerState.MoneyBonuses.AddBonus(new BonusModel { value = 2f, remainingTime = 600, started = true });
-            PlayerState.MoneyBonuses.RefreshContainer();
+            Start("SampleScene", () => { PlayerPrefs.SetInt("StandardShooter_weaponLevel", 1); PlayerPrefs.SetString("money_bonusContainer", ActiveBonus); });
 
             Assert.True(WaitFor(() => Count("Zombie1(Clone)") > 0, 8));
             var zombie = Find("Zombie1(Clone)");
@@ -156,7 +155,22 @@ namespace Tests.Jobs
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 
-        // ---- Job 5 ----
+        [Theory]
+        [InlineData("Shotgun", null)]
+        [InlineData("Mortar", "missile(Clone)")]
+        [InlineData("Cannon", "cannonExplosion(Clone)")]
+        [InlineData("Laser", null)]                 // through its animation events
+        [InlineData("HamsterBall", "ball(Clone)")]
+        public void LevelPlay_EachOtherAutomaticWeaponAloneClearsDayOne(string weapon, string shot)
+        {
+            Start("SampleScene", () => PlayerPrefs.SetInt(weapon + "_weaponLevel", 1));
+
+            Assert.True(WaitFor(() => State.Day == 2, 30));
+            Assert.Equal(15ul, State.Money);   // 3 kills x 5
+            if (shot != null) Assert.True(Count(shot, false) > 0);
+            Assert.DoesNotContain("Exception", Log.ToString());
+        }
+
         [Fact]
         public void ManualGun_ATapMovesTheTargetByTheAimOffsets_AndHitsTheZombieUnderIt()
         {
@@ -185,16 +199,10 @@ namespace Tests.Jobs
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 
-        // ---- Job 6 ----
         [Fact]
         public void Progression_WonLevelsShowTheirBanners_AddTheLevelReward_ThenTheDayEndsIntoTheNext()
         {
-            Start("SampleScene", () =>
-            {
-                PlayerPrefs.SetInt("day", 4);
-                PlayerPrefs.SetInt("level", 3);
-                PlayerPrefs.SetInt("StandardShooter_weaponLevel", 20);
-            });
+            Start("SampleScene", () => { PlayerPrefs.SetInt("day", 4); PlayerPrefs.SetInt("level", 3); PlayerPrefs.SetInt("StandardShooter_weaponLevel", 20); });
             State.PlayTime = 1e6f;
             State.MoneyInCurrentPlay = 10_000_000;   // 10 money per second
 
@@ -215,7 +223,19 @@ namespace Tests.Jobs
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 
-        // ---- Job 7 ----
+        [Theory]
+        [InlineData(4, 2, "Level 2")]
+        [InlineData(5, 5, "Boss incoming!")]   // a boss day's last level
+        public void Progression_ALevelStartsWithItsBanner(int day, int level, string banner)
+        {
+            Start("SampleScene", () => { PlayerPrefs.SetInt("day", day); PlayerPrefs.SetInt("level", level); });
+            Do("wait 0.2");
+            Assert.True(Shown("levelBanner"));
+            Assert.Equal(banner, Text("levelText"));
+            Do("wait 3");
+            Assert.False(Shown("levelBanner"));
+        }
+
         [Fact]
         public void Losing_TheKingIsDraggedToTheExit_TheRewindPanelShows_ClosingItRewindsTheDay()
         {
@@ -226,7 +246,7 @@ namespace Tests.Jobs
                 PlayerPrefs.SetInt("Mine_manualWeaponLevel", 1);
                 PlayerPrefs.SetInt("Mine_manualCount", 1);
             });
-            Do("click usablesWeapnsButton", "click useButton 1");
+            Do("wait 0.2", "click usablesWeapnsButton", "click useButton 1");
             var cell = SampleScene.Cell(0, 0);
             Do(FormattableString.Invariant($"tap {cell.x} {cell.y}"), "click Confirm");
             Assert.True(Shown("Mine(Clone)"));
@@ -242,6 +262,52 @@ namespace Tests.Jobs
             Do("wait 0.1");
             Assert.Null(Find("Mine(Clone)"));
             Assert.DoesNotContain("Exception", Log.ToString());
+        }
+
+        // The boss-lost dialog: day 5's last level, no weapons.
+        [Theory]
+        [InlineData("jewelsButton", ShowResult.Finished, true)]    // 30 jewels buy the retry
+        [InlineData("adsButton 2", ShowResult.Finished, true)]     // a watched ad buys it
+        [InlineData("adsButton 2", ShowResult.Skipped, false)]     // a skipped ad goes to the rewind
+        [InlineData("closeButton", ShowResult.Finished, false)]    // closing goes to the rewind
+        public void BossLost_RetryForJewelsOrAnAd_GivesTheDamageBonusAndTheLevelAgain_ElseTheRewind(string button, ShowResult ad, bool retry)
+        {
+            Start("SampleScene", () => { PlayerPrefs.SetInt("day", 5); PlayerPrefs.SetInt("level", 5); PlayerPrefs.SetInt("jewels", 30); });
+            Advertisement.HostResult = ad;
+            Assert.True(WaitFor(() => Shown("bossLostDialogWindow"), 60));
+            Assert.False(Shown("rewindControllerWindow"));
+
+            Do("click " + button);
+            Assert.False(Shown("bossLostDialogWindow"));
+            Assert.Equal(retry, PlayerState.DamageBonuses.Any(b => b.value == 1.2f && b.remainingTime == 300));
+            Assert.Equal(button == "jewelsButton" ? 0 : 30, PlayerState.Jewels);
+            Assert.Equal(!retry, Shown("rewindControllerWindow"));
+            if (!retry) Do("click closeButton");
+            Assert.Equal(retry ? 5 : 1, State.Level);
+            Assert.InRange(KingPosition.y, -2.1f, -1.9f);   // back on the throne
+            Assert.True(WaitFor(() => Object.FindObjectOfType<ZombieController>().LevelInProgress, 6));
+            Assert.DoesNotContain("Exception", Log.ToString());
+        }
+
+        [Fact]
+        public void BossLost_TheJewelsButtonIsDisabledBelowThePrice()
+        {
+            Start("SampleScene", () => { PlayerPrefs.SetInt("day", 5); PlayerPrefs.SetInt("level", 5); PlayerPrefs.SetInt("jewels", 29); });
+            Assert.True(WaitFor(() => Shown("bossLostDialogWindow"), 60));
+
+            Assert.Contains("not interactable", Do("click jewelsButton"));
+            Assert.True(Shown("bossLostDialogWindow"));
+            Assert.Equal(29, PlayerState.Jewels);
+        }
+
+        [Theory]
+        [InlineData(0, 0.5f)]
+        [InlineData(1, 0.25f)]   // FatKing halves the dragging speed
+        public void Losing_TheCapturedKingIsDraggedSlowerWithFatKing(int fatKing, float speed)
+        {
+            Start("SampleScene", () => PlayerPrefs.SetInt("fatking", fatKing));
+            Assert.True(WaitFor(() => KingPosition.y < -2.1f, 40));
+            Assert.Equal(speed, Find("hamsterKing").GetComponent<NavMeshAgent2D>().speed, 3);
         }
     }
 }

@@ -55,6 +55,22 @@ namespace Tests.Jobs
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 
+        // Job 29: a tap just inside a cell's lower-left edge picks that cell (a tap there on row 0 must not cancel).
+        [Fact]
+        public void MapGrid_ATapNearACellsLowerLeftEdgePicksThatCell()
+        {
+            Start("SampleScene", () => { PlayerPrefs.SetInt("day", 2); PlayerPrefs.SetInt("Mine_manualWeaponLevel", 1); });
+            Assert.Equal("", Do("wait 0.1", "click usablesWeapnsButton", "click useButton 1"));
+            var cell = SampleScene.Cell(3, 2);
+            Do($"tap {cell.x - 0.44f} {cell.y - 0.44f}");                  // 0.03 inside the cell's corner
+            Near(cell, Commands.Find("Mine(Clone)").transform.position);
+
+            cell = SampleScene.Cell(1, 0);
+            Do($"tap {cell.x - 0.44f} {cell.y - 0.44f}");
+            Assert.NotNull(Commands.Find("Mine(Clone)"));
+            Near(cell, Commands.Find("Mine(Clone)").transform.position);
+        }
+
         // Job 30: on the stand-in's 9:16 screen the field keeps full size and the grid mesh is not rescaled.
         [Fact]
         public void GameScaler_KeepsTheFieldFullSizeOnA9By16Screen()
@@ -174,7 +190,7 @@ namespace Tests.Jobs
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 
-        // Job 31: the hand control sits on the hand bone after the IK has posed it.
+        // Job 31: the hand control sits on the hand bone, in the same frame the IK poses it.
         [Fact]
         public void Control_FollowsItsBone()
         {
@@ -182,7 +198,13 @@ namespace Tests.Jobs
             Do("wait 0.1");
             var hand = Find("hand").transform;
             var control = Find("handControl").transform;
-            Assert.NotEqual(Quaternion.identity, hand.rotation);
+            Near(hand.position, control.position);
+            Assert.Equal(hand.rotation, control.rotation);
+
+            var before = hand.rotation;
+            Find("grabPoint").transform.localPosition = new Vector3(0.3f, 0.3f, 0);   // the arm reaches elsewhere this frame
+            EngineHost.Step();
+            Assert.NotEqual(before, hand.rotation);
             Near(hand.position, control.position);
             Assert.Equal(hand.rotation, control.rotation);
         }

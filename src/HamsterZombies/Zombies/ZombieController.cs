@@ -165,13 +165,13 @@ namespace HamsterZombies.Zombies
             // Sets the count to exactly the zombies on screen so the final kill in the loop drops
             // it to zero and finishes the level.
             zombieCount = (ulong)allZombieList.Count;
-            // Each lethal hit removes the zombie from the list, so index 0 always points at the
-            // next one to kill.
-            while (allZombieList.Count > 0)
-            {
-                AttackZombie(allZombieList[0], float.MaxValue);
-            }
             nuke.count--;
+            // The zombies on the field are killed from a copy: the last kill wins the level, and a
+            // next level that starts at once adds its first zombie to the list.
+            foreach (var zombie in allZombieList.ToArray())
+            {
+                AttackZombie(zombie, float.MaxValue);
+            }
         }
 
         public void FinishLevel()

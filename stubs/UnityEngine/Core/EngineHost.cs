@@ -34,6 +34,9 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The scene is unloaded as a load would (OnDisable, OnDestroy), so scripts let go of static events.
+            foreach (var go in objects.ToArray())
+                if (!go.destroyed && ReferenceEquals(go.transform._parent, null) && !go.prefabRoot) Object.DestroyNow(go);
             foreach (var go in objects) { foreach (var c in go.components) c.destroyed = true; go.destroyed = true; }
             objects.Clear(); behaviours.Clear(); pendingStarts.Clear(); coroutines.Clear(); pendingDestroys.Clear();
             builders.Clear(); loads.Clear();
