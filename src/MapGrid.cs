@@ -259,8 +259,8 @@ public class MapGrid : MonoBehaviour
         finalPosition.y = mouseWorldPosition.y / (_CellSize + LineWidth);
 
         finalPosition -= offset;
-        finalPosition.x -= 2 * LineWidth;
-        finalPosition.y -= 2 * LineWidth;
+        finalPosition.x -= LineWidth / (_CellSize + LineWidth);
+        finalPosition.y -= LineWidth / (_CellSize + LineWidth);
 
         finalPosition.x = Mathf.Floor(finalPosition.x);
         finalPosition.y = Mathf.Floor(finalPosition.y);

@@ -56,6 +56,7 @@ namespace Tests.Jobs
         }
 
         // Job 29: a tap just inside a cell's lower-left edge picks that cell (a tap there on row 0 must not cancel).
+        // Fails today: MapGrid.WorldPosToGridPos subtracts 2 x LineWidth in cell units, so the strip goes to the neighbour.
         [Fact]
         public void MapGrid_ATapNearACellsLowerLeftEdgePicksThatCell()
         {
@@ -154,10 +155,8 @@ namespace Tests.Jobs
             sources.ForEach(s => s.Stop());                                // earlier sounds have ended
             var zombie = Commands.Find("Zombie1(Clone)");
             Do($"tap {zombie.transform.position.x} {zombie.transform.position.y}");
-            var shown = sources.Where(s => s.gameObject.activeSelf).ToList();
-            Assert.Single(shown);
-            Assert.Equal(sources.Where(s => s.isPlaying), shown.Where(s => s.isPlaying));
-            Assert.True(shown[0].isPlaying);
+            var shown = Assert.Single(sources, s => s.gameObject.activeSelf);
+            Assert.Equal(new[] { shown }, sources.Where(s => s.isPlaying));
         }
 
         // Job 30: a tab disabled by a challenge tints its own image and its icon.
@@ -165,8 +164,7 @@ namespace Tests.Jobs
         public void MultiImageButton_TintsAllItsImages()
         {
             Start("MenuScene");
-            Do("click showChallenges", "click startChallenge 1", "wait 0.5");
-            Do("wait 0.1");
+            Assert.Equal("", Do("click showChallenges", "click startChallenge 1", "wait 0.5"));
             var premium = Find("premiumButton");
             Assert.False(premium.GetComponent<Button>().interactable);
             var disabled = ColorBlock.defaultColorBlock.disabledColor;
