@@ -35,8 +35,7 @@ namespace UnityEngine
         public static void Reset()
         {
             // The scene is unloaded as a load would (OnDisable, OnDestroy), so scripts let go of static events.
-            foreach (var go in objects.ToArray())
-                if (!go.destroyed && ReferenceEquals(go.transform._parent, null) && !go.prefabRoot) Object.DestroyNow(go);
+            UnloadScene();
             foreach (var go in objects) { foreach (var c in go.components) c.destroyed = true; go.destroyed = true; }
             objects.Clear(); behaviours.Clear(); pendingStarts.Clear(); coroutines.Clear(); pendingDestroys.Clear();
             builders.Clear(); loads.Clear();
@@ -62,8 +61,7 @@ namespace UnityEngine
         public static void LoadScene(string name)
         {
             if (!builders.TryGetValue(name, out var build)) throw new ArgumentException("Scene '" + name + "' is not registered.");
-            foreach (var go in objects.ToArray())
-                if (!go.destroyed && ReferenceEquals(go.transform._parent, null) && !go.prefabRoot) Object.DestroyNow(go);
+            UnloadScene();
             objects.RemoveAll(g => g.destroyed);
             int first = objects.Count;
             ActiveScene = name;
@@ -76,6 +74,13 @@ namespace UnityEngine
                 foreach (var c in go.components.ToArray())
                     if (c is MonoBehaviour mb && go.activeInHierarchy) mb.Wake();
             }
+        }
+
+        // Destroys the running scene's root objects at once (prefabs stay).
+        static void UnloadScene()
+        {
+            foreach (var go in objects.ToArray())
+                if (!go.destroyed && ReferenceEquals(go.transform._parent, null) && !go.prefabRoot) Object.DestroyNow(go);
         }
 
         internal static bool HasScene(string name) => builders.ContainsKey(name);
