@@ -37,6 +37,16 @@ namespace Tests
 
         protected static string Do(params string[] lines) => Commands.RunAll(lines);
 
+        // Whether the N-th object named NAME, shown or hidden, is active in the hierarchy.
+        protected static bool Shown(string name, int n = 1) => Commands.Find(name, n, false).activeInHierarchy;
+
+        // Waits in steps of 0.1 s of game time until the condition holds (at most the given time).
+        protected static bool WaitFor(Func<bool> done, float seconds)
+        {
+            for (float t = 0; t < seconds && !done(); t += 0.1f) Do("wait 0.1");
+            return done();
+        }
+
         public void Dispose() => Console.SetOut(console);
     }
 }

@@ -13,16 +13,9 @@ namespace Tests.Jobs
     // Jobs 23-25.
     public class ChallengeAndIntroTests : GameTest
     {
-        static bool Shown(string name, int n = 1) => Find(name, n, false).activeInHierarchy;
         static string Text(string name) => Do("text " + name).Trim();
         static GameObject Card(WeaponType t) => All().First(g => g.GetComponent<WeaponUpgradeButton>() is WeaponUpgradeButton b && b.WeaponType == t);
         static GameObject Card(ManualWeaponType t) => All().First(g => g.GetComponent<ManualWeaponUpgradeButton>() is ManualWeaponUpgradeButton b && b.WeaponType == t);
-
-        static void WaitFor(Func<bool> done, float max)
-        {
-            for (float t = 0; t < max && !done(); t += 0.1f) Do("wait 0.1");
-            Assert.True(done(), "timed out");
-        }
 
         [Fact]
         public void Challenge_AppliesTheMode_FiltersLockedWeapons_TimesAndCompletes()
@@ -44,7 +37,7 @@ namespace Tests.Jobs
             Do("wait 10.5");
             Assert.Matches("^timeLeft: 01:5[89]$", Text("timeLeft"));
 
-            WaitFor(() => Shown("resultPanel"), 60);
+            Assert.True(WaitFor(() => Shown("resultPanel"), 60), "timed out");
             Assert.Equal("_Title: Challenge Completed!", Text("_Title"));
             Assert.Equal((false, true, 0f), (Shown("_TryAgain"), Shown("_GoMenu"), Time.timeScale));
             Do("click _GoMenu", "wait 0.5");
@@ -105,9 +98,9 @@ namespace Tests.Jobs
             Do("click intro1Next", "wait 0.1");
             Assert.Equal((false, true), (Shown("intro1"), Shown("intro2")));
             Assert.Contains("Day: 21, Level: 20", Log.ToString());
-            WaitFor(() => Shown("intro3"), 60);                              // the king is dragged past the trigger
+            Assert.True(WaitFor(() => Shown("intro3"), 60), "timed out");   // the king is dragged past the trigger
             Assert.InRange(Find("hamsterKing").transform.position.y, -3.2f, -2.35f);
-            WaitFor(() => Shown("intro4"), 10);                              // the exit loses the level
+            Assert.True(WaitFor(() => Shown("intro4"), 10), "timed out");   // the exit loses the level
 
             Do("click intro4DoneButton");
             Assert.Equal((1, 1, 0UL, false), (PlayerState.GameState.Day, PlayerState.GameState.Level, PlayerState.GameState.Money, PlayerState.DisplayIntro));

@@ -18,8 +18,6 @@ namespace Tests.Jobs
     {
         static GameObject Find(string name, int n = 1, bool activeOnly = true) => Commands.Find(name, n, activeOnly);
 
-        static bool Shown(string name, int n = 1) => Find(name, n, false).activeInHierarchy;
-
         // The text of the N-th object named NAME, shown or hidden.
         static string Text(string name, int n = 1)
         {
@@ -30,13 +28,6 @@ namespace Tests.Jobs
         static int Count(string name, bool activeOnly = true) => Commands.All().Count(g => g.name == name && (!activeOnly || g.activeInHierarchy));
 
         static GameState State => PlayerState.GameState;
-
-        // Waits in steps of 0.1 s of game time until the condition holds (at most the given time).
-        static bool WaitFor(Func<bool> done, float seconds)
-        {
-            for (float t = 0; t < seconds && !done(); t += 0.1f) Do("wait 0.1");
-            return done();
-        }
 
         // A saved, started x2 bonus with 3700 s left.
         internal const string ActiveBonus = "{\"waiting\":[],\"active\":[{\"value\":2.0,\"remainingTime\":3700.0,\"started\":true}]}";

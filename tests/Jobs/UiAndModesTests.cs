@@ -14,7 +14,6 @@ namespace Tests.Jobs
     // Jobs 18-22, 26, 27.
     public class UiAndModesTests : GameTest
     {
-        static bool Shown(string name, int n = 1) => Find(name, n, false).activeInHierarchy;
         static Sprite SpriteOf(string name, int n = 1) => Find(name, n, false).GetComponent<Image>().sprite;
         static float Value(string slider) => Find(slider).GetComponent<Slider>().value;
         bool Has(string text) => Log.ToString().Contains(text);

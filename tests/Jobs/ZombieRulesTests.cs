@@ -15,12 +15,6 @@ namespace Tests.Jobs
     {
         static ZombieController Controller => Object.FindObjectOfType<ZombieController>();
 
-        static bool WaitFor(Func<bool> done, float seconds)
-        {
-            for (float t = 0; t < seconds && !done(); t += 0.1f) Do("wait 0.1");
-            return done();
-        }
-
         [Theory]
         [InlineData(1, 4, "Boss5")]
         [InlineData(5, 0, "Boss5")]       // a boss's own day
