@@ -54,7 +54,7 @@ namespace Example
             var zombieController = controllerObject.AddComponent<ZombieController>();
             var suits = Obj("HamsterSuitsController").Add<HamsterSuitsController>(
                 ("noSuit", Sprite("suitNone")), ("armySuit", Sprite("suitSoldier")), ("archerSuit", Sprite("suitArcher")),
-                ("elegantSuit", Sprite("suitElegant")));   // the viking suit has no sprite yet: it falls back to none
+                ("elegantSuit", Sprite("suitElegant")), ("vikingSuit", Sprite("suitViking")));
             Obj("GoogleAdsController").AddComponent<GoogleAdsController>();
 
             // ---- the field ----

@@ -29,12 +29,20 @@ namespace HamsterZombies
             Instance = this;
             rewardBasedVideo = RewardBasedVideoAd.Instance;
             // RewardBasedVideoAd.Instance is shared, so each extra subscription would run its
-            // handler once more.
+            // handler once more; OnDestroy lets go of them.
             rewardBasedVideo.OnAdClosed += HandleOnAdClosed;
             rewardBasedVideo.OnAdFailedToLoad += HandleOnAdFailedToLoad;
             rewardBasedVideo.OnAdOpening += HandleOnAdOpened;
             rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
             RequestAds();
+        }
+
+        private void OnDestroy()
+        {
+            RewardBasedVideoAd.Instance.OnAdClosed -= HandleOnAdClosed;
+            RewardBasedVideoAd.Instance.OnAdFailedToLoad -= HandleOnAdFailedToLoad;
+            RewardBasedVideoAd.Instance.OnAdOpening -= HandleOnAdOpened;
+            RewardBasedVideoAd.Instance.OnAdRewarded -= HandleRewardBasedVideoRewarded;
         }
 
         public void RequestAds()

@@ -131,14 +131,20 @@ namespace HamsterZombies
         {
             var currentCount = 0;
             var sumatedPos = Vector3.zero;
+            // The whole old footprint is cleared before the new one is painted, so where the two
+            // areas overlap no clear wipes a cell already painted.
             for (int i = 0; i < weapon.SizeX; i++)
             {
                 for (int j = 0; j < weapon.SizeY; j++)
                 {
-                    // The old footprint is cleared before the new one is painted. When the two
-                    // areas overlap, a later clear can wipe a cell already painted in this same
-                    // pass, depending on loop order.
                     MapGrid.Instance.ChangeCellColor(_ManualWeapon.PosX+ i, _ManualWeapon.PosY + j, new Color32(255, 255, 255, 0));
+                }
+            }
+
+            for (int i = 0; i < weapon.SizeX; i++)
+            {
+                for (int j = 0; j < weapon.SizeY; j++)
+                {
                     MapGrid.Instance.ChangeCellColor(x + i, y + j, new Color32(255, 190, 160, 180));
                     sumatedPos += MapGrid.Instance.GetCellPosition(x+i,y+j);
 

@@ -208,5 +208,16 @@ namespace Tests.Jobs
             Assert.Equal(1020UL, W.Money);
             Assert.Equal(nukesAfter, W.Manual(ManualWeaponType.Nuke).count);
         }
+
+        // A nuke in the countdown after a level won by kills finds no zombie left to pay.
+        [Fact]
+        public void Nuke_BetweenLevels_PaysNothingAgain()
+        {
+            Start("SampleScene", () => W.Save(2, 2, "1000", ("StandardShooter_weaponLevel", 10), ("Nuke_manualWeaponLevel", 1)));
+            Assert.True(WaitFor(() => PlayerState.GameState.Day == 3, 30));
+            var money = W.Money;
+            Do("click usablesWeapnsButton", "click useButton 8", "click _ConfirmationBtn");
+            Assert.Equal((money, 0), (W.Money, W.Manual(ManualWeaponType.Nuke).count));
+        }
     }
 }

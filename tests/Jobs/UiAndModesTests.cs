@@ -185,7 +185,7 @@ namespace Tests.Jobs
 
         [Theory]
         [InlineData(1, "suitSoldier")]
-        [InlineData(4, "suitNone")]                                 // the viking suit has no sprite
+        [InlineData(4, "suitViking")]
         public void Suits_EveryHamsterWearsTheSavedSuit(int suit, string sprite)
         {
             Start("SampleScene", () =>
@@ -198,7 +198,6 @@ namespace Tests.Jobs
             Do("wait 0.5");
             string[] Worn() => GameObject.FindGameObjectsWithTag("hamster").Select(h => h.GetComponent<SpriteRenderer>().sprite?.name).ToArray();
             Assert.Equal(Enumerable.Repeat(sprite, 3), Worn());     // king, manual gun, shooter
-            if (suit == 4) return;                                  // a later hamster gets the suit's own (missing) sprite
             Do("click upgradeButton 3", "wait 0.1");               // the shotgun joins the field
             Assert.Equal(Enumerable.Repeat(sprite, 4), Worn());
         }
@@ -215,6 +214,13 @@ namespace Tests.Jobs
             var after = Log.ToString().Substring(before);
             Assert.Contains("HandleAdClosed event received", after);
             Assert.Contains("RewardBasedVideoAd.LoadAd", after);
+
+            Do("click homeButton", "wait 1", "click startGame", "wait 2");   // the left scene's controller lets go
+            before = Log.ToString().Length;
+            RewardBasedVideoAd.Instance.RaiseAdClosed();
+            after = Log.ToString().Substring(before);
+            Assert.Single(after.Split('\n'), l => l.StartsWith("RewardBasedVideoAd.LoadAd"));
+            Assert.Single(after.Split('\n'), l => l.StartsWith("HandleAdClosed"));
         }
     }
 }

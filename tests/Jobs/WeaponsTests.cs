@@ -185,8 +185,10 @@ namespace Tests.Jobs
             var wire = W.Get("BarbedWire(Clone)");
             var inside = (SampleScene.Cell(3, 0) + SampleScene.Cell(4, 0)) / 2;
 
-            Do(W.Tap(4, 0));
+            Do(W.Tap(2, 0), W.Tap(4, 0));                           // one cell right, over its own cell (3, 0)
             Assert.True(W.Near(inside, wire.transform.position));
+            var colors = W.Get("gridMesh").GetComponent<MeshFilter>().mesh.colors32;
+            Assert.Equal(3 * 4, colors.Count(c => c.Equals(new Color32(255, 190, 160, 180)))); // the mine's cell and the wire's two
             Do(W.Tap(3, 1)); // (4, 1) holds the mine
             Assert.True(W.Near(inside, wire.transform.position));
 

@@ -61,8 +61,8 @@ namespace HamsterZombies.Zombies
         }
 
         /// <summary>
-        /// Stops spawning and resets progress but keeps the queue for reuse. zombieCount is kept as
-        /// it is.
+        /// Stops spawning and resets progress but keeps the queue for reuse. A finished pool has no
+        /// zombies left.
         /// </summary>
         public void FinishLevel()
         {
@@ -72,6 +72,7 @@ namespace HamsterZombies.Zombies
             }
 
             generatedZombies = 0;
+            zombieCount = 0;
             customZombieData = null;
         }
 
