@@ -133,13 +133,7 @@ namespace HamsterZombies
             var sumatedPos = Vector3.zero;
             // The whole old footprint is cleared before the new one is painted, so where the two
             // areas overlap no clear wipes a cell already painted.
-            for (int i = 0; i < weapon.SizeX; i++)
-            {
-                for (int j = 0; j < weapon.SizeY; j++)
-                {
-                    MapGrid.Instance.ChangeCellColor(_ManualWeapon.PosX+ i, _ManualWeapon.PosY + j, new Color32(255, 255, 255, 0));
-                }
-            }
+            ClearArea(weapon);
 
             for (int i = 0; i < weapon.SizeX; i++)
             {
@@ -159,6 +153,17 @@ namespace HamsterZombies
             _ManualWeapon.PosY = y;
 
             MapGrid.Instance.RefreshColor(false);
+        }
+
+        private void ClearArea(ManualWeaponsObject weapon)
+        {
+            for (int i = 0; i < weapon.SizeX; i++)
+            {
+                for (int j = 0; j < weapon.SizeY; j++)
+                {
+                    MapGrid.Instance.ChangeCellColor(_ManualWeapon.PosX + i, _ManualWeapon.PosY + j, new Color32(255, 255, 255, 0));
+                }
+            }
         }
 
         public void PlaceManualWeapon()
@@ -189,13 +194,7 @@ namespace HamsterZombies
             // touches the UI, the grid and time, and leaves the weapon itself alone.
             var weaponObj = manualWeaponsObjects[(int) _ManualWeapon.Type - 1];
 
-            for (int i = 0; i < weaponObj.SizeX; i++)
-            {
-                for (int j = 0; j < weaponObj.SizeY; j++)
-                {
-                    MapGrid.Instance.ChangeCellColor(_ManualWeapon.PosX + i, _ManualWeapon.PosY + j, new Color32(255, 255, 255, 0));   
-                }
-            }
+            ClearArea(weaponObj);
 
             MapGrid.Instance.RefreshColor(true);
 
