@@ -56,7 +56,6 @@ namespace Tests.Jobs
         }
 
         // Job 29: a tap just inside a cell's lower-left edge picks that cell (a tap there on row 0 must not cancel).
-        // Fails today: MapGrid.WorldPosToGridPos subtracts 2 x LineWidth in cell units, so the strip goes to the neighbour.
         [Fact]
         public void MapGrid_ATapNearACellsLowerLeftEdgePicksThatCell()
         {
