@@ -173,10 +173,12 @@ namespace Tests.Jobs
             Assert.Equal(0f, Time.timeScale);
             var zombies = W.Zombies();
             Assert.InRange(zombies.Length, 1, 3); // one at least still queued
+            var life = zombies.Sum(z => z.Life);
 
             Assert.Equal("", Do("click _ConfirmationBtn"));
 
             Assert.All(zombies, z => Assert.False(z.Alive));
+            Assert.Equal(life, PlayerState.GameState.DamageInCurrentPlay, 3); // the lives it took, not more
             Assert.Equal(1020UL, W.Money); // all four of the level, 5 each
             Assert.Equal((3, 1), (PlayerState.GameState.Day, PlayerState.GameState.Level));
             Assert.True(!W.Shown("_DialogPanel") && Time.timeScale == 1f);
@@ -207,6 +209,18 @@ namespace Tests.Jobs
             Do("wait 8", "click usablesWeapnsButton", "click useButton 8", "click _ConfirmationBtn");
             Assert.Equal(1020UL, W.Money);
             Assert.Equal(nukesAfter, W.Manual(ManualWeaponType.Nuke).count);
+        }
+
+        // With the field empty and three zombies still queued, the nuke pays them and ends the level.
+        [Fact]
+        public void Nuke_WithTheFieldEmpty_EndsTheLevel()
+        {
+            Start("SampleScene", () => W.Save(2, 2, "1000", ("Manual_weaponLevel", 10), ("Nuke_manualWeaponLevel", 1), ("Nuke_manualCount", 1)));
+            Do("wait 0.2");
+            Do(W.Tap(W.Zombies().Single().transform.position), "wait 0.1");
+            Assert.Equal((1005UL, 0), (W.Money, W.Zombies().Length));
+            Do("click usablesWeapnsButton", "click useButton 8", "click _ConfirmationBtn");
+            Assert.Equal((1020UL, 3, 1), (W.Money, PlayerState.GameState.Day, PlayerState.GameState.Level));
         }
 
         // A nuke in the countdown after a level won by kills finds no zombie left to pay.

@@ -44,7 +44,7 @@ namespace HamsterZombies.Weapons
             Aim(rotatorBarrel, target.transform.position);
 
             // Rotation can reuse an explosion still running its sequence when shots come faster
-            // than it finishes; the new coroutine then runs alongside the old one.
+            // than it finishes; the new sequence then replaces the old one.
             var explosion = explosionsQueue.Dequeue();
             explosion.gameObject.SetActive(true);
             explosion.ShootExplosives(zombieController, target.transform.position, rotatorBarrel.rotation, CalculateDamage());

@@ -23,6 +23,8 @@ namespace HamsterZombies.Weapons
         {
             transform.position = target;
             transform.rotation = rotation;
+            // A reused explosion drops its running sequence, whose final hide would stop this one.
+            StopAllCoroutines();
             StartCoroutine(Explode(zombieController, damage));
         }
 

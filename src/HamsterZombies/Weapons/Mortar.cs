@@ -61,8 +61,7 @@ namespace HamsterZombies.Weapons
 
         private void Fire()
         {
-            // Always uses the GoldenBig pool; the serialized shootEffect is not read.
-            EffectsPool.PlaceObject(EffectsPool.Instance.effectsPoolPack[EffectType.GoldenBig].MuzzleFire, spawnLocatorMuzzleFlare.position, spawnLocatorMuzzleFlare.rotation);
+            EffectsPool.PlaceObject(EffectsPool.Instance.effectsPoolPack[shootEffect].MuzzleFire, spawnLocatorMuzzleFlare.position, spawnLocatorMuzzleFlare.rotation);
         }
     }
 }

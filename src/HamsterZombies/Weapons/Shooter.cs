@@ -57,10 +57,9 @@ namespace HamsterZombies.Weapons
 
         private void Fire()
         {
-            // Always uses the GoldenBig pool; shootEffect is not read.
-            EffectsPool.PlaceObject(EffectsPool.Instance.effectsPoolPack[EffectType.GoldenBig].MuzzleFire, spawnLocatorMuzzleFlare.position, spawnLocatorMuzzleFlare.rotation);
+            EffectsPool.PlaceObject(EffectsPool.Instance.effectsPoolPack[shootEffect].MuzzleFire, spawnLocatorMuzzleFlare.position, spawnLocatorMuzzleFlare.rotation);
 
-            var projectile = EffectsPool.Instance.effectsPoolPack[EffectType.GoldenBig].ProjectileBomb;
+            var projectile = EffectsPool.Instance.effectsPoolPack[shootEffect].ProjectileBomb;
             EffectsPool.PlaceObject(projectile, spawnLocator.position, spawnLocator.rotation);
             projectile.AddForce(spawnLocator.forward * UnityEngine.Random.Range(GameConfig.ProjectileMinPower, GameConfig.ProjectileMaxPower));
         }

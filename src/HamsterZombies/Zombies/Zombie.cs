@@ -161,7 +161,7 @@ namespace HamsterZombies.Zombies
         {
             // A zombie is not disabled during its death animation. The death behaviour disables it
             // once the animation is done.
-            if (animator.GetCurrentAnimatorStateInfo(0).IsName("Death"))
+            if (animator != null && animator.GetCurrentAnimatorStateInfo(0).IsName("Death"))
             {
                 return;
             }

@@ -142,14 +142,16 @@ namespace HamsterZombies.Zombies
         }
 
         /// <summary>
-        /// levelCleared and currentLevelTotalCount are left as they are here, so KillProgress keeps
-        /// the previous level's total.
+        /// Resets counters before filling, then snapshots the filled count as the level total, as
+        /// StartLevel does.
         /// </summary>
         public void StartCustomLevel(int level, ZombieModes zombieModes)
         {
             zombieCount = 0;
             TotalLevelReward = 0;
+            levelCleared = false;
             FillCustomZombies(zombieModes.ZombieLevelsData[level]);
+            currentLevelTotalCount = zombieCount;
         }
 
         /// <summary>
@@ -167,10 +169,21 @@ namespace HamsterZombies.Zombies
             zombieCount = (ulong)allZombieList.Count;
             nuke.count--;
             // The zombies on the field are killed from a copy: the last kill wins the level, and a
-            // next level that starts at once adds its first zombie to the list.
+            // next level that starts at once adds its first zombie to the list. Each takes its own
+            // life as damage, so the play's damage total stays finite.
             foreach (var zombie in allZombieList.ToArray())
             {
-                AttackZombie(zombie, float.MaxValue);
+                AttackZombie(zombie, zombie.Life);
+            }
+
+            // With no zombie on the field no kill ends the running level, so the nuke ends it.
+            if (zombieCount == 0 && !levelCleared)
+            {
+                FinishLevel();
+                if (Player.Instance.Alive)
+                {
+                    Player.Instance.LevelWon();
+                }
             }
         }
 
