@@ -159,6 +159,7 @@ namespace Example
             adsOffer.moneyDialog = Sprite("adsMoney");
             adsOffer.damageDialog = Sprite("adsDamage");
             adsOffer.jewelsDialog = Sprite("adsJewels");
+            adsOffer.fireSpeedDialog = Sprite("adsFireSpeed");
 
             var levelReward = Ui("lvlRewardController", canvas).AddComponent<LevelRewardController>();
             levelReward.getRewardButton = Widget<Button>("getRewardButton", levelReward.transform, false);

@@ -52,6 +52,10 @@ namespace HamsterZombies
         [HideInInspector]
         public bool Alive;
 
+        // Set once Start has loaded the game and served the idle time; the engine's resume right
+        // after Awake comes before that and serves nothing.
+        private bool gameStarted;
+
         public static Player Instance { get; private set; }
 
         public bool LevelInProgress => zombieController.LevelInProgress;
@@ -87,6 +91,7 @@ namespace HamsterZombies
 
             yield return null;
             StartGame();
+            gameStarted = true;
             StartLevel();
             yield return null;
 
@@ -185,7 +190,7 @@ namespace HamsterZombies
                 CheckRewards();
                 SaveGame();
             }
-            else
+            else if (gameStarted)
             {
                 // On resume the state is loaded again and the time spent away is paid out as idle
                 // progress.
@@ -511,7 +516,7 @@ namespace HamsterZombies
             }
 
             TimeSpan timePassed = CalculateIdle(PlayerState.LastActive);
-            ulong idleSeconds = (ulong)timePassed.TotalSeconds;
+            ulong idleSeconds = (ulong)Math.Max(0, timePassed.TotalSeconds);
             // Idle time is capped at 28800 seconds (8 hours) with OrganizedIdle and at 7200
             // seconds (2 hours) without it. Money is 30% of the stored income per second over that
             // time. For example, 7200 s at 10 per second gives 21600.
@@ -539,8 +544,8 @@ namespace HamsterZombies
             {
                 DateTime now = DateTime.Now;
                 // A last-active year before 1800 is treated as never saved, so there is no idle
-                // time. A clock set backwards gives a negative span, which becomes 0 after the
-                // cast.
+                // time. A clock set backwards gives a negative span, which the caller counts as
+                // 0.
                 if (lastVisit.Year < 1800)
                 {
                     lastVisit = now;

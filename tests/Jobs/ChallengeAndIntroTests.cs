@@ -25,17 +25,20 @@ namespace Tests.Jobs
             var state = Assert.IsType<CustomGameState>(PlayerState.GameState);
             Assert.Equal("moneyLabel: 200", Text("moneyLabel"));
             Assert.Equal((2, true, false), (state.Weapons[WeaponType.StandardShooter].weaponLevel, Shown("StandardShooter(Clone)"), Shown("Mortar(Clone)")));
-            Assert.Equal(("useCount: Use\n3", 2), (Text("useCount"), state.ManualWeapons[ManualWeaponType.Bomb].count));   // stock
 
             Assert.False(Card(WeaponType.Mortar).activeSelf);               // locked at level 0
-            Assert.True(Card(WeaponType.StandardShooter).activeSelf);        // given by the mode at a fixed level
+            Assert.True(Card(WeaponType.StandardShooter).activeSelf);        // given by the mode, free to upgrade
             Assert.Equal((true, false), (Card(ManualWeaponType.Mine).activeSelf, Card(ManualWeaponType.BarbedWire).activeSelf));
             Assert.Equal((false, null), (Find("premiumButton").GetComponent<Button>().interactable, Find("timeTravelButton")));
-            Assert.Equal((false, true), (Find("automaticWeaponsButton").GetComponent<Button>().interactable, Shown("usablesScroll")));
+            // The last weapon type, the ball, is locked; the others keep the tab open.
+            Assert.Equal((true, true), (Find("automaticWeaponsButton").GetComponent<Button>().interactable, Shown("weaponsScroll")));
+            Do("click usablesWeapnsButton");
+            Assert.Equal(("useCount: Use\n3", 2), (Text("useCount"), state.ManualWeapons[ManualWeaponType.Bomb].count));   // stock
 
             Assert.Equal(("timeLeft: Prepare: 00:09", "delayedStartCount: 10"), (Text("timeLeft"), Text("delayedStartCount")));
             Do("wait 10.5");
             Assert.Matches("^timeLeft: 01:5[89]$", Text("timeLeft"));
+            Assert.True(WaitFor(() => Find("_FillBar").GetComponent<Image>().fillAmount > 0, 10), "no progress");   // against this level's total
 
             Assert.True(WaitFor(() => Shown("resultPanel"), 60), "timed out");
             Assert.Equal("_Title: Challenge Completed!", Text("_Title"));
@@ -45,13 +48,14 @@ namespace Tests.Jobs
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 
-        // Starts the one challenge of its own challenge file: no weapons, 2 s to prepare, 3 s to clear one tough cat.
+        // Starts the one challenge of its own challenge file: no weapons (all locked), 2 s to prepare, 3 s to clear one tough cat.
         static void StartOwnChallenge()
         {
             var data = Directory.CreateTempSubdirectory("tD").FullName;
             File.Copy(Path.Combine(EngineHost.DataPath, "achievements.json"), Path.Combine(data, "achievements.json"));
             File.WriteAllText(Path.Combine(data, "Simple1.json"), @"[{ ""Title"": ""Sudden Death"", ""Description"": """", ""Reward"": 1, ""RequiredDay"": 1,
-                ""Customs"": { ""TimeLimited"": true, ""Time"": 3, ""PrepTime"": 2, ""Money"": 0, ""KingSpeed"": 1 }, ""AutomaticWeapons"": {}, ""ManualWeapons"": {},
+                ""Customs"": { ""TimeLimited"": true, ""Time"": 3, ""PrepTime"": 2, ""Money"": 0, ""KingSpeed"": 1 },
+                ""AutomaticWeapons"": { ""upgradeLocks"": [true, true, true, true, true, true, true, true] }, ""ManualWeapons"": {},
                 ""Zombies"": { ""ZombieLevelsData"": [[ { ""ZombieName"": ""Zombie1"", ""Count"": 1, ""Frequency"": 1, ""Health"": 1000, ""SpeedModifier"": 1, ""RewardModifier"": 1 } ]] } }]");
             EngineHost.DataPath = data;
             Start("MenuScene");
@@ -63,6 +67,7 @@ namespace Tests.Jobs
         {
             StartOwnChallenge();
             Assert.Equal("timeLeft: Prepare: 00:01", Text("timeLeft"));
+            Assert.Equal((false, true), (Find("automaticWeaponsButton").GetComponent<Button>().interactable, Shown("usablesScroll")));
             Do("wait 2");
             Assert.Matches("^timeLeft: 00:0[23]$", Text("timeLeft"));
             Do("wait 3.5");

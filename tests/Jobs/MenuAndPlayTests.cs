@@ -96,6 +96,7 @@ namespace Tests.Jobs
                 PlayerPrefs.SetString("lastActive", DateTime.Now.AddHours(-1).ToFileTime().ToString());
                 PlayerPrefs.SetString("damage_bonusContainer", ActiveBonus);
             });
+            EngineHost.Resume();   // as the engine does after Awake: Start serves the idle time, once
             Do("wait 0.2");
             Assert.Contains("Store initialised", Log.ToString());
 

@@ -24,6 +24,8 @@ namespace HamsterZombies.UI
         public Sprite damageDialog;
 
         public Sprite jewelsDialog;
+
+        public Sprite fireSpeedDialog;
         
         public float AdsCooldown => adsCooldown;
         
@@ -64,7 +66,7 @@ namespace HamsterZombies.UI
                 dialogController.ShowAdsDialog("<size=80%>Short ad for:\n<size=120%><b>Fire Speed x2</b></size>\nFor <b>15min</b>", () =>
                 {
                     PlayerState.RewardAtkSpeedBonus();
-                }, buttonDesc: "Shoot Faster!");
+                }, fireSpeedDialog, "Shoot Faster!");
             }
             else //20
             {

@@ -72,9 +72,8 @@ namespace HamsterZombies.UI
             if (AutomaticWeapon == WeaponType.None)
                 return;
 
-            // An automatic weapon counts as available only when it is upgrade-locked and already
-            // above level 0.
-            deactivateButton = state.CurrentGameMode.AutomaticWeapons.UpgradeLock[AutomaticWeapon] &&
+            // An automatic weapon stays available unless it is upgrade-locked and has level 0.
+            deactivateButton = !state.CurrentGameMode.AutomaticWeapons.UpgradeLock[AutomaticWeapon] ||
                                            state.CurrentGameMode.AutomaticWeapons.WeaponLevels[AutomaticWeapon] > 0;
             
             weaponCard = true;

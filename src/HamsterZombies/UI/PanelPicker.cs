@@ -56,12 +56,13 @@ namespace HamsterZombies.UI
             if (!PlayerState.GameState.DefaultGame)
             {
                 CustomGameState state = PlayerState.GameState as CustomGameState;
-                var refactoringVariable = true;
-                 // Each pass overwrites refactoringVariable, so only the last WeaponType value
-                 // decides the outcome. The cast assumes enum values run 0..Length-1.
-                 for (int i = 0; i < System.Enum.GetValues(typeof(WeaponType)).Length; i++)
+                var refactoringVariable = false;
+                 // True when any weapon is available as GameModeFilter counts it: not upgrade-locked,
+                 // or given above level 0. The loop starts after None; the cast assumes enum values
+                 // run 0..Length-1.
+                 for (int i = 1; i < System.Enum.GetValues(typeof(WeaponType)).Length; i++)
                  {
-                     refactoringVariable = state.CurrentGameMode.AutomaticWeapons.UpgradeLock[(WeaponType)i] &&
+                     refactoringVariable |= !state.CurrentGameMode.AutomaticWeapons.UpgradeLock[(WeaponType)i] ||
                                            state.CurrentGameMode.AutomaticWeapons.WeaponLevels[(WeaponType)i] > 0;
                  }
 

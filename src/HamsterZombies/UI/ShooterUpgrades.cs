@@ -93,6 +93,7 @@ namespace HamsterZombies.UI
 			{
 				// The Money check above keeps this unsigned subtraction from wrapping below zero.
 				PlayerState.GameState.Money -= upgradePrice;
+				shooterLevel++;
 				controller.DisplayShooterList();
 			}
 		}
@@ -102,6 +103,7 @@ namespace HamsterZombies.UI
 			if (PlayerState.GameState.Money >= buyPrice)
 			{
 				PlayerState.GameState.Money -= buyPrice;
+				available = true;
 				controller.DisplayShooterList();
 			}
 		}

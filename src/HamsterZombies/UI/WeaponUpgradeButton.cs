@@ -84,7 +84,7 @@ namespace HamsterZombies.UI
         {
             base.SlowDisplay();
             
-            var weapon = PlayerState.GameState?.Weapons[WeaponType];
+            var weapon = PlayerState.GameState?.Weapons?[WeaponType];
 
             if (weapon == null)
             {

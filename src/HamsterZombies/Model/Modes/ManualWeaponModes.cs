@@ -6,6 +6,7 @@ namespace HamsterZombies.Model.Modes
     /// <summary>
     /// Adds per-weapon starting counts and buy locks to the shared weapon mode data.
     /// </summary>
+    [System.Serializable]
     public class ManualWeaponModes : WeaponModes<ManualWeaponType>
     {
         [SerializeField]
