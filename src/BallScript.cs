@@ -12,7 +12,8 @@ public class BallScript : MonoBehaviour
     [SerializeField]
     private float ballMoveSpeed = 1f;
 
-    private bool moveRight = false;
+    // The first leg, set in Start, heads left, so the next one heads right.
+    private bool moveRight = true;
     private float maxRangeX = 1.8f;
 
     private float yStep = 2.28f;

@@ -27,7 +27,8 @@ public class LevelRewardController : IntervalDisplay
 	public override void Display()
 	{
 		base.Display();
-		doubleRewardButton.interactable = Advertisement.IsReady("rewardedVideo");
+		// With ads off the reward doubles without an ad, so no ad need be ready.
+		doubleRewardButton.interactable = !PlayerState.ShowAds || Advertisement.IsReady("rewardedVideo");
 		bool condition = levelPanel.gameObject.activeInHierarchy || bossPanel.gameObject.activeInHierarchy;
 		// The claim button appears only with a pending reward and while neither reward panel is
 		// already open.

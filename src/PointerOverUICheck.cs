@@ -20,7 +20,7 @@ public static class PointerOverUICheck {
         else {
             return EventSystem.current.IsPointerOverGameObject();
         }
-        // Reached only on touch devices with no active touches, and reports over-UI in that case.
-        return true;
+        // Reached only on touch devices with no active touches: the mouse decides.
+        return EventSystem.current.IsPointerOverGameObject();
     }
 }

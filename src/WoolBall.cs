@@ -56,9 +56,8 @@ public class WoolBall : ManualWeapon
         {
             float right = Random.Range(1.0f, 3.0f) * 15.0f;
             float up = Random.Range(1.0f, 3.0f) * 15.0f;
-            // Casting Random.Range(-1, 1) truncates toward zero, so this is almost always 0 and
-            // never 1; the bounce along the wall is usually zero.
-            int signX = (int)Random.Range(-1.0f, 1.0f);
+            // A random sign, so the bounce along the wall goes either way.
+            int signX = (int)Mathf.Sign(Random.Range(-1.0f, 1.0f));
             // Pushes away from the wall horizontally by comparing positions.
             int signY = (int)Mathf.Sign(transform.position.x - collision.transform.position.x);
             _RBody.AddForce(new Vector2(right * signY, up * signX));
@@ -69,7 +68,7 @@ public class WoolBall : ManualWeapon
             float right = Random.Range(1.0f, 3.0f) * 15.0f;
             float up = Random.Range(1.0f, 3.0f) * 15.0f;
             int signY = (int)Mathf.Sign(transform.position.y - collision.transform.position.y);
-            int signX = (int)Random.Range(-1.0f, 1.0f);
+            int signX = (int)Mathf.Sign(Random.Range(-1.0f, 1.0f));
 
             _RBody.AddForce(new Vector2(right * signX, up * signY));
         }
