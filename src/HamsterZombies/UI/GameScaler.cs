@@ -15,9 +15,8 @@ namespace HamsterZombies.UI
             var normalHeight = (float) Screen.width / Screen.height;
             // For example, 1080x2340 gives 0.4615 / 0.5625, so the scale is about 0.82.
             var normalScale = normalHeight / gameSize;
-            // Ratios from 0.5625 up to 0.65 give a scale above 1; only ratios of 0.65 and up are
-            // clamped to 1.
-            var currentScale = normalHeight < 0.65 ? normalScale : 1; 
+            // Ratios of 0.5625 and up keep scale 1.
+            var currentScale = normalHeight < gameSize ? normalScale : 1; 
             transform.localScale = new Vector3(currentScale, currentScale, currentScale);
             ScaledSize = currentScale;
         }
