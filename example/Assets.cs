@@ -289,7 +289,7 @@ namespace Example
                     obstacle.enabled = false;
                     var box = go.AddComponent<BoxCollider2D>();
                     box.isTrigger = true;
-                    box.size = new Vector2(sx * CellStep - 0.05f, sy * CellStep - 0.05f);
+                    box.size = new Vector2(sx * CellStep - SampleScene.LineWidth, sy * CellStep - SampleScene.LineWidth);
                     box.enabled = false;
                     var fill = Obj("_Fillbar", t, 0, -0.45f);
                     var fields = new (string, object)[] { ("_Fillbar", fill.transform), ("_MeshObstacle", obstacle), ("_Collider", box) };
@@ -343,7 +343,7 @@ namespace Example
 
         public static EffectsPool.EffectPack EffectPack(string name)
         {
-            GameObject Shown(string part)
+            GameObject EffectPrefab(string part)
             {
                 var ps = Particles(name + part, null);
                 Effect(ps.gameObject);
@@ -353,10 +353,10 @@ namespace Example
             projectile.AddComponent<SpriteRenderer>().sprite = Sprite("projectile");
             return new EffectsPool.EffectPack
             {
-                muzzleFire = Shown("MuzzleFire"),
+                muzzleFire = EffectPrefab("MuzzleFire"),
                 projectileBomb = Prefab(projectile.AddComponent<Rigidbody>()),
-                impactEffect = Shown("Impact"),
-                explosion = Shown("Explosion"),
+                impactEffect = EffectPrefab("Impact"),
+                explosion = EffectPrefab("Explosion"),
             };
         }
 

@@ -27,15 +27,15 @@ public class Bomb : ManualWeapon
 
 
         VibrationsManager.HandleVibrations(MoreMountains.NiceVibrations.HapticTypes.MediumImpact);
-        RaycastHit2D[] colliders = Physics2D.CircleCastAll(transform.position, radius, Vector3.forward, 1f, LayerMask.GetMask("zombie"));
+        RaycastHit2D[] hits = Physics2D.CircleCastAll(transform.position, radius, Vector3.forward, 1f, LayerMask.GetMask("zombie"));
 
-        foreach (RaycastHit2D collider in colliders)
+        foreach (RaycastHit2D hit in hits)
         {
-            Zombie zombie = collider.collider.gameObject.GetComponent<Zombie>();
+            Zombie zombie = hit.collider.gameObject.GetComponent<Zombie>();
 
             // Each hit is assumed to carry a Zombie component; the mask limits hits to the
             // "zombie" layer.
-            zombieController.AttackZombie(zombie, (float)weaponData.Damage);
+            zombieController.AttackZombie(zombie, weaponData.Damage);
 
         }
 

@@ -29,10 +29,10 @@ public class LevelRewardController : IntervalDisplay
 		base.Display();
 		// With ads off the reward doubles without an ad, so no ad need be ready.
 		doubleRewardButton.interactable = !PlayerState.ShowAds || Advertisement.IsReady("rewardedVideo");
-		bool condition = levelPanel.gameObject.activeInHierarchy || bossPanel.gameObject.activeInHierarchy;
+		bool rewardPanelOpen = levelPanel.gameObject.activeInHierarchy || bossPanel.gameObject.activeInHierarchy;
 		// The claim button appears only with a pending reward and while neither reward panel is
 		// already open.
-		getRewardButton.gameObject.SetActive(PlayerState.GameState.LevelReward > 0ul && !condition);
+		getRewardButton.gameObject.SetActive(PlayerState.GameState.LevelReward > 0ul && !rewardPanelOpen);
 	}
 
 	public void AddToDayReward(int day)

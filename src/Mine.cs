@@ -35,21 +35,21 @@ public class Mine : ManualWeapon
         while (true)
         {
             // Small 0.5 radius detection, polled rather than using triggers.
-            RaycastHit2D[] colliders = Physics2D.CircleCastAll(transform.position, 0.5f, Vector3.forward, 0.01f, LayerMask.GetMask("zombie"));
+            RaycastHit2D[] hits = Physics2D.CircleCastAll(transform.position, 0.5f, Vector3.forward, 0.01f, LayerMask.GetMask("zombie"));
 
-            if (colliders.Length > 0)
+            if (hits.Length > 0)
             {
                 if (audioSource != null)
                 {
                     audioSource.Play();
                 }
 
-                foreach (RaycastHit2D collider in colliders)
+                foreach (RaycastHit2D hit in hits)
                 {
-                    Zombie zombie = collider.collider.gameObject.GetComponent<Zombie>();
+                    Zombie zombie = hit.collider.gameObject.GetComponent<Zombie>();
 
                     // Every zombie in range at the moment of detonation takes full damage.
-                    zombieController.AttackZombie(zombie, (float)weaponData.Damage);
+                    zombieController.AttackZombie(zombie, weaponData.Damage);
 
                 }
 

@@ -5,7 +5,7 @@ using HamsterZombies;
 using HamsterZombies.Weapons.Manuals;
 
 /// <summary>
-/// Chases the nearest zombie, striking every _AttackSpeed seconds; every fifth strike switches it
+/// Chases the nearest zombie, striking every _AttackInterval seconds; every fifth strike switches it
 /// to a one second tornado area attack.
 /// </summary>
 public class NinjaHamster : ManualWeapon
@@ -18,7 +18,7 @@ public class NinjaHamster : ManualWeapon
     private float _TornadoSize = 1f;
     private float _TornadoTime;
     private float _TornadoDuration = 1f;
-    private float _AttackSpeed = 0.4f;
+    private float _AttackInterval = 0.4f;
 
     private int _HitCount;
     private int _AttackThreshold = 5;
@@ -54,7 +54,7 @@ public class NinjaHamster : ManualWeapon
         }
 
         // Attacks only when within 0.6 of the destination and the 0.4 second cooldown has elapsed.
-        if (_NavMesh.remainingDistance <= 0.6f && _AttackTime >= _AttackSpeed)
+        if (_NavMesh.remainingDistance <= 0.6f && _AttackTime >= _AttackInterval)
         {
             _AttackTime = 0;
 
@@ -125,15 +125,12 @@ public class NinjaHamster : ManualWeapon
     public void Tornado()
     {
 
-        float radius = _TornadoSize;
-
-
         // Radius 1 around the hamster, with a short 0.4 cast distance.
-        RaycastHit2D[] colliders = Physics2D.CircleCastAll(transform.position, radius, Vector3.forward, 0.4f, LayerMask.GetMask("zombie"));
+        RaycastHit2D[] hits = Physics2D.CircleCastAll(transform.position, _TornadoSize, Vector3.forward, 0.4f, LayerMask.GetMask("zombie"));
 
-        foreach (RaycastHit2D collider in colliders)
+        foreach (RaycastHit2D hit in hits)
         {
-            Zombie zombie = collider.collider.gameObject.GetComponent<Zombie>();
+            Zombie zombie = hit.collider.gameObject.GetComponent<Zombie>();
             if (zombie != null)
             { 
             zombieController.AttackZombie(zombie, Data.Damage);

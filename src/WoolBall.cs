@@ -57,10 +57,10 @@ public class WoolBall : ManualWeapon
             float right = Random.Range(1.0f, 3.0f) * 15.0f;
             float up = Random.Range(1.0f, 3.0f) * 15.0f;
             // A random sign, so the bounce along the wall goes either way.
-            int signX = (int)Mathf.Sign(Random.Range(-1.0f, 1.0f));
+            int signY = (int)Mathf.Sign(Random.Range(-1.0f, 1.0f));
             // Pushes away from the wall horizontally by comparing positions.
-            int signY = (int)Mathf.Sign(transform.position.x - collision.transform.position.x);
-            _RBody.AddForce(new Vector2(right * signY, up * signX));
+            int signX = (int)Mathf.Sign(transform.position.x - collision.transform.position.x);
+            _RBody.AddForce(new Vector2(right * signX, up * signY));
         }
 
         if (collision.gameObject.tag.Equals("HorizontalWall"))

@@ -237,9 +237,9 @@ namespace HamsterZombies
 
         public void InstatiateWeapons()
         {
-            foreach (var t in ManualWeaponObjects)
+            foreach (var weaponObject in ManualWeaponObjects)
             {
-                SetupManualWeapon(PlayerState.GameState.ManualWeapons[t.weaponType], t);
+                SetupManualWeapon(PlayerState.GameState.ManualWeapons[weaponObject.weaponType], weaponObject);
             }
         }
 

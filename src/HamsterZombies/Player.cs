@@ -489,7 +489,7 @@ namespace HamsterZombies
 
         public void SwitchScene(string sceneName)
         {
-            StartCoroutine(LoadMenuScene(Scenes.LoadAsync(sceneName)));
+            StartCoroutine(ShowLoadingProgress(Scenes.LoadAsync(sceneName)));
         }
 
         public void ShakeCamera()
@@ -574,7 +574,7 @@ namespace HamsterZombies
             int day = PlayerState.GameState.Day;
             int level = PlayerState.GameState.Level;
 
-            int keptLevels = 0;
+            int beatenLevels = 0;
             while (afkTime > 0)
             {
                 if (daysToBoss <= 0 && day == level)
@@ -587,7 +587,7 @@ namespace HamsterZombies
                 if (afkTime > simulatedLevel.LevelTime && simulatedLevel.LevelTime * damagePerSecond > simulatedLevel.TotalHealth)
                 {
                     level++;
-                    keptLevels++;
+                    beatenLevels++;
                     if (level > day)
                     {
                         day++;
@@ -617,8 +617,8 @@ namespace HamsterZombies
                 }
             }
 
-            Debug.Log($"Successfuly beaten : {keptLevels} levels");
-            return keptLevels;
+            Debug.Log($"Successfuly beaten : {beatenLevels} levels");
+            return beatenLevels;
         }
 
         private IEnumerator TimeLoop()
@@ -632,7 +632,7 @@ namespace HamsterZombies
             }
         }
 
-        private IEnumerator LoadMenuScene(AsyncOperation asyncLoad)
+        private IEnumerator ShowLoadingProgress(AsyncOperation asyncLoad)
         {
             _LoadingScreen.Switch(true);
             while (!asyncLoad.isDone)

@@ -35,8 +35,7 @@ namespace HamsterZombies.Hamsters
 		/// </summary>
 		public void Clear()
 		{
-			int count = data.Length;
-			data = new ElementType[count];
+			data = new ElementType[data.Length];
 		}
 
 		IEnumerator IEnumerable.GetEnumerator()

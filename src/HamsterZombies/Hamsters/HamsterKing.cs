@@ -55,12 +55,11 @@ namespace HamsterZombies.Hamsters
 
         void FixedUpdate()
         {
-            var player = Player.Instance;
             // An active wool ball always frees the king for this physics step.
             if (Player.Instance.ManualWeaponManager.CurrentWoolBall != null)
                 captured = false;
 
-            if(player.LevelInProgress)
+            if(Player.Instance.LevelInProgress)
             {
                 var destination = captured ? fortress.CastleExit : fortress.KingSpot;
                 // Walking back to the throne is twice as fast as being dragged.
@@ -83,9 +82,9 @@ namespace HamsterZombies.Hamsters
                 NavMeshAgent.speed = speed;
                 NavMeshAgent.destination = destination.position;
 
-                var target = transform.position - fortress.KingSpot.position;
+                var offsetFromThrone = transform.position - fortress.KingSpot.position;
                 // Counts as on the throne within about 0.32 units (squared distance 0.1).
-                var isOnTrone = target.sqrMagnitude < .1f;
+                var isOnTrone = offsetFromThrone.sqrMagnitude < .1f;
 
                 animator.SetBool("onThrone", isOnTrone);
                 fortress.KingLight.gameObject.SetActive(isOnTrone);

@@ -72,7 +72,6 @@ namespace HamsterZombies.Model
                 return;
             foreach (WeaponType weaponType in Enum.GetValues(typeof(WeaponType)))
             {
-                string readable = weaponType.Readable();
                 Weapons[weaponType] = new WeaponData
                 {
                     weaponType = weaponType,
@@ -92,7 +91,6 @@ namespace HamsterZombies.Model
                 return;
             foreach (ManualWeaponType weaponType in Enum.GetValues(typeof(ManualWeaponType)))
             {
-                string readable = weaponType.Readable();
                 ManualWeapons[weaponType] = new ManualWeaponData
                 {
                     weaponType = weaponType,

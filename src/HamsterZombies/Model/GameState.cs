@@ -44,7 +44,7 @@ namespace HamsterZombies.Model
                 () => Day = PlayerPrefs.GetInt(Consts.DayKey, 1),
                 () => Level = PlayerPrefs.GetInt(Consts.LevelKey, 1),
                 () => { ulong result = 0; string money = PlayerPrefs.GetString(Consts.MoneyKey, "0"); Money = (UInt64.TryParse(money, out result)) ? result : 0; },
-                () => { ulong result = 0; UInt64.TryParse(PlayerPrefs.GetString(Consts.LevelRewardKey, "0"), out result); LevelReward = (UInt64)result; },
+                () => { ulong result = 0; UInt64.TryParse(PlayerPrefs.GetString(Consts.LevelRewardKey, "0"), out result); LevelReward = result; },
 
                 () =>
                 {

@@ -24,7 +24,7 @@ namespace HamsterZombies.Model
         /// Example: level 5 with enum value 1 gives ceil(5/2) = 3, capped at 10. Enum value 0
         /// divides by zero.
         /// </summary>
-        public int maxCount => (int)Mathf.Min(10, (int)Math.Ceiling(weaponLevel / (2f * (int)weaponType)));
+        public int maxCount => Mathf.Min(10, (int)Math.Ceiling(weaponLevel / (2f * (int)weaponType)));
         /// <summary>
         /// Cost is for the next level, hence weaponLevel + 1.
         /// </summary>

@@ -172,9 +172,7 @@ namespace HamsterZombies.Model
                 () => AtkSpeedBonuses.Save(),
                 () => {
                     LastActive = DateTime.Now;
-                    var time = DateTime.Now.ToFileTime();
-                    var lastActive = time.ToString();
-                    PlayerPrefs.SetString(Consts.LastActiveKey, lastActive);
+                    PlayerPrefs.SetString(Consts.LastActiveKey, DateTime.Now.ToFileTime().ToString());
                 });
         }
 

@@ -24,13 +24,13 @@ namespace HamsterZombies.Model
         {
             SelectedSuit = (SuitType)PlayerPrefs.GetInt(Consts.SuitKey, (int)SuitType.None);
 
-            foreach (SuitType enu in Enum.GetValues(typeof(SuitType)))
+            foreach (SuitType suitType in Enum.GetValues(typeof(SuitType)))
             {
-                if (PlayerPrefs.GetInt(string.Format(Consts.UnlockedSuit, enu.Readable()), 0) == 1)
+                if (PlayerPrefs.GetInt(string.Format(Consts.UnlockedSuit, suitType.Readable()), 0) == 1)
                 {
-                    if (!UnlockedSuits.Contains(enu))
+                    if (!UnlockedSuits.Contains(suitType))
                     {
-                        UnlockedSuits.Add(enu);
+                        UnlockedSuits.Add(suitType);
                     }
                 }
             }

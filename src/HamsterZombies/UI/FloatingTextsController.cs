@@ -86,9 +86,9 @@ namespace HamsterZombies.UI
             ClearEffectsPool();
             for (var i = 0; i < count; i++)
             {
-                var shot = Instantiate(floatingTextPrefab, floatingSpace.transform, false);
-                shot.gameObject.SetActive(false);
-                floatingQueue.Enqueue(shot);
+                var floatingText = Instantiate(floatingTextPrefab, floatingSpace.transform, false);
+                floatingText.gameObject.SetActive(false);
+                floatingQueue.Enqueue(floatingText);
             }
         }
 

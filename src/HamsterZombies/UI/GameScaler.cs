@@ -12,11 +12,11 @@ namespace HamsterZombies.UI
         private void Awake()
         {
             var gameSize = 0.5625f;
-            var normalHeight = (float) Screen.width / Screen.height;
+            var screenRatio = (float) Screen.width / Screen.height;
             // For example, 1080x2340 gives 0.4615 / 0.5625, so the scale is about 0.82.
-            var normalScale = normalHeight / gameSize;
+            var normalScale = screenRatio / gameSize;
             // Ratios of 0.5625 and up keep scale 1.
-            var currentScale = normalHeight < gameSize ? normalScale : 1; 
+            var currentScale = screenRatio < gameSize ? normalScale : 1; 
             transform.localScale = new Vector3(currentScale, currentScale, currentScale);
             ScaledSize = currentScale;
         }

@@ -56,19 +56,19 @@ namespace HamsterZombies.UI
             if (!PlayerState.GameState.DefaultGame)
             {
                 CustomGameState state = PlayerState.GameState as CustomGameState;
-                var refactoringVariable = false;
+                var anyAutomaticWeaponAvailable = false;
                  // True when any weapon is available as GameModeFilter counts it: not upgrade-locked,
                  // or given above level 0. The loop starts after None; the cast assumes enum values
                  // run 0..Length-1.
                  for (int i = 1; i < System.Enum.GetValues(typeof(WeaponType)).Length; i++)
                  {
-                     refactoringVariable |= !state.CurrentGameMode.AutomaticWeapons.UpgradeLock[(WeaponType)i] ||
+                     anyAutomaticWeaponAvailable |= !state.CurrentGameMode.AutomaticWeapons.UpgradeLock[(WeaponType)i] ||
                                            state.CurrentGameMode.AutomaticWeapons.WeaponLevels[(WeaponType)i] > 0;
                  }
 
                  // In a custom game that leaves automatic weapons unavailable, the tab is disabled
                  // and the usables scroll shown instead.
-                 if (!refactoringVariable)
+                 if (!anyAutomaticWeaponAvailable)
                  {
                      automaticWeaponsButton.interactable = false;
                      ShowUsablesWeapons();

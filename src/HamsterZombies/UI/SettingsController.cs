@@ -97,11 +97,9 @@ namespace HamsterZombies.UI
                 Mute();
             }
 
-            var horizontal = PlayerPrefs.GetFloat(Consts.Settings_Horizontal_Manual, GameConfig.Base_ManualXPos);
-            horizontalSlider.value = horizontal;
+            horizontalSlider.value = PlayerPrefs.GetFloat(Consts.Settings_Horizontal_Manual, GameConfig.Base_ManualXPos);
 
-            var vertical = PlayerPrefs.GetFloat(Consts.Settings_Vertical_Manual, GameConfig.Base_ManualYPos);
-            verticalSlider.value = vertical;
+            verticalSlider.value = PlayerPrefs.GetFloat(Consts.Settings_Vertical_Manual, GameConfig.Base_ManualYPos);
 
             FillEffectControllersValues();
         }
@@ -189,16 +187,12 @@ namespace HamsterZombies.UI
         /// </summary>
         private void HitEffectsChanged(float amount)
         {
-            int hitsAmount = (int)amount;
-
-            desiredEffectsCount = hitsAmount;
+            desiredEffectsCount = (int)amount;
         }
 
         private void FloatingEffectsChanged(float amount)
         {
-            int textsAmount = (int)amount;
-
-            desiredFloatingsCount = textsAmount;
+            desiredFloatingsCount = (int)amount;
         }
 
         private void SaveEffectsSettings()

@@ -56,8 +56,8 @@ namespace HamsterZombies.Weapons
         {
             // A 0.5 radius circle on the "zombie" layer; a zombie inside more than one burst area
             // is hit by each stage.
-            var ray = Physics2D.CircleCastAll(position, 0.5f, Vector3.forward, 1f, LayerMask.GetMask("zombie"));
-            foreach (var hit in ray)
+            var hits = Physics2D.CircleCastAll(position, 0.5f, Vector3.forward, 1f, LayerMask.GetMask("zombie"));
+            foreach (var hit in hits)
             {
                 var zom = hit.collider.gameObject.GetComponent<Zombie>();
                 // AttackZombie ignores null and dead zombies, so colliders without a Zombie or

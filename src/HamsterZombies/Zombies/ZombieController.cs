@@ -85,14 +85,14 @@ namespace HamsterZombies.Zombies
             zombiePools = new List<ZombiePoolController>();
             for (int i = 0; i < zombieObjects.Count; i++)
             {
-                ZombiePoolController obj = Instantiate(poolPrefab, gameObject.transform);
-                obj.AssignedZombie = zombieObjects[i];
-                obj.SpawnPosition = zombieSpawnPoint.position;
-                zombiePools.Add(obj);
-                obj.GenerateZombieCallback = ZombieGenerated;
+                ZombiePoolController pool = Instantiate(poolPrefab, gameObject.transform);
+                pool.AssignedZombie = zombieObjects[i];
+                pool.SpawnPosition = zombieSpawnPoint.position;
+                zombiePools.Add(pool);
+                pool.GenerateZombieCallback = ZombieGenerated;
                 // Regular pools stop spawning while the on-screen cap is reached; the boss pool
                 // below ignores the cap so a boss always appears.
-                obj.CanGenerate = () => ActiveZombies < GameConfig.MaxZombieOnScreen;
+                pool.CanGenerate = () => ActiveZombies < GameConfig.MaxZombieOnScreen;
             }
 
             bossPool = Instantiate(poolPrefab, gameObject.transform);
@@ -404,9 +404,9 @@ namespace HamsterZombies.Zombies
                 if (totalSpawntime > sim.LevelTime)
                 {
                     // A fixed 15 s is added after the longest spawn run.
-                    float davel = 15;
+                    float endDelay = 15;
 
-                    sim.LevelTime = totalSpawntime + davel;
+                    sim.LevelTime = totalSpawntime + endDelay;
                 }
             }
 
@@ -417,13 +417,13 @@ namespace HamsterZombies.Zombies
         {
             // Uses the same selection and order as SimulateDayLevel so the simulated and real
             // levels split health the same way.
-            var zombieToReverse = zombiePools.Where(z => z.AssignedZombie.startingDay <= day).OrderByDescending(zp => zp.AssignedZombie.startingDay).Take(GameConfig.ZombieHealthProportions.Last().Length).Reverse().ToList();
+            var poolsUsed = zombiePools.Where(z => z.AssignedZombie.startingDay <= day).OrderByDescending(zp => zp.AssignedZombie.startingDay).Take(GameConfig.ZombieHealthProportions.Last().Length).Reverse().ToList();
             float totalTimeOfSpawn = 0f;
             double totalHealth = ZombieCalculations.TotalZombiesLife(day, level);
-            for (int i = 0; i < zombieToReverse.Count; i++)
+            for (int i = 0; i < poolsUsed.Count; i++)
             {
-                var z = zombieToReverse[i];
-                double healthForZombie = totalHealth * GameConfig.ZombieHealthProportions[zombieToReverse.Count - 1][i];
+                var z = poolsUsed[i];
+                double healthForZombie = totalHealth * GameConfig.ZombieHealthProportions[poolsUsed.Count - 1][i];
                 z.CalculateZombieCount(day, healthForZombie);
                 z.CalculateGenerationFrequency(day);
                 float totalSpawntime = z.TotalSpawnTime;
@@ -433,9 +433,9 @@ namespace HamsterZombies.Zombies
                 }
             }
 
-            for (int i = 0; i < zombieToReverse.Count; i++)
+            for (int i = 0; i < poolsUsed.Count; i++)
             {
-                var z = zombieToReverse[i];
+                var z = poolsUsed[i];
                 // Pools that would finish early get a random extra gap, so all types spread over
                 // the longest spawn time. With 60 s over 10 zombies at 2 s frequency the delay is
                 // 4 s, drawn from 2 to 4.

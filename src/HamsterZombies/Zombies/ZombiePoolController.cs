@@ -160,7 +160,7 @@ namespace HamsterZombies.Zombies
 
                         // Warp places the agent on the navmesh; setting the transform directly
                         // would desync the agent.
-                        zomb.NavMeshAgent.Warp((Vector2)SetPosition());
+                        zomb.NavMeshAgent.Warp((Vector2)RandomSpawnPosition());
                         GenerateZombieCallback(zomb);
                     }
                 }
@@ -186,7 +186,7 @@ namespace HamsterZombies.Zombies
             return zomb;
         }
 
-        private Vector3 SetPosition()
+        private Vector3 RandomSpawnPosition()
         {
             float offsetX = UnityEngine.Random.Range(-1.5f, 1.5f);
             Vector3 spawnPos = SpawnPosition;

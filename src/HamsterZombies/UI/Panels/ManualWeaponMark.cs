@@ -10,14 +10,14 @@ namespace HamsterZombies.UI.Panels
         [SerializeField]
         private Image newManualMark;
 
-        private List<int> markLevels = new List<int>();
+        private List<int> unlockDays = new List<int>();
         private int currentDay = 1;
 
         private void Start()
         {
             // Sorted required days of all manual weapons. The list is empty when the player or its
             // weapon data is missing, and then the mark never shows.
-            markLevels = Player.Instance?.ManualWeaponManager?.ManualWeaponObjects?.Select(m => m.requiredDay).OrderBy(r => r).ToList()
+            unlockDays = Player.Instance?.ManualWeaponManager?.ManualWeaponObjects?.Select(m => m.requiredDay).OrderBy(r => r).ToList()
                 ?? new List<int>();
         }
 
@@ -27,7 +27,7 @@ namespace HamsterZombies.UI.Panels
             var day = Model.PlayerState.GameState.Day;
             // Fires only on the tick where the day rises and lands exactly on an unlock day.
             // currentDay starts at 1, so day 1 never triggers it.
-            if (day > currentDay && markLevels.Any(l => l == day))
+            if (day > currentDay && unlockDays.Any(l => l == day))
             {
                 newManualMark.gameObject.SetActive(true);
                 // The -100 default means the key is absent. It is set once to a positive value and
