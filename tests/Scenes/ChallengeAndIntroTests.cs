@@ -8,9 +8,8 @@ using UnityEngine.UI;
 using Xunit;
 using static Example.Commands;
 
-namespace Tests.Jobs
+namespace Tests.Scenes
 {
-    // Jobs 23-25.
     public class ChallengeAndIntroTests : GameTest
     {
         static string Text(string name) => Do("text " + name).Trim();

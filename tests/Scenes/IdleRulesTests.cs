@@ -4,7 +4,7 @@ using HamsterZombies.Model;
 using UnityEngine;
 using Xunit;
 
-namespace Tests.Jobs
+namespace Tests.Scenes
 {
     // The rules of the idle income served at start (Player.ServePlayerAFK / BeatenLevelsAfk).
     public class IdleRulesTests : GameTest

@@ -7,9 +7,9 @@ using HamsterZombies.Zombies;
 using UnityEngine;
 using Xunit;
 
-namespace Tests.Jobs
+namespace Tests.Scenes
 {
-    // Job 11: each manual weapon at work on day 2, whose level 1 sends four Zombie1 (life 13.3, reward 5) down the field.
+    // Each manual weapon at work on day 2, whose level 1 sends four Zombie1 (life 13.3, reward 5) down the field.
     public class ManualWeaponsTests : GameTest
     {
         static void Day2(string weapon, int level = 1) =>
@@ -86,7 +86,7 @@ namespace Tests.Jobs
             Assert.True(W.Free(1, 0) && W.Free(2, 0));
         }
 
-        // Also job 9: the wool's use button stays off while a ball is out. The ten seconds count from the
+        // The wool's use button stays off while a ball is out. The ten seconds count from the
         // confirmation, however long (real seconds at a tenth of the speed) the player took to place it.
         [Theory]
         [InlineData(0)]

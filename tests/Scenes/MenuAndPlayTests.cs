@@ -11,9 +11,9 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-namespace Tests.Jobs
+namespace Tests.Scenes
 {
-    // Jobs 1-7: the menu, the game's start, level play, the manual gun, progression and losing.
+    // The menu, the game's start, level play, the manual gun, progression and losing.
     public class MenuAndPlayTests : GameTest
     {
         static GameObject Find(string name, int n = 1, bool activeOnly = true) => Commands.Find(name, n, activeOnly);

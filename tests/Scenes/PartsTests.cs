@@ -8,9 +8,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Tests.Jobs
+namespace Tests.Scenes
 {
-    // Jobs 29-31: the parts the scenes hold for their own behaviour, each driven where the example's scenes hold it.
+    // The parts the scenes hold for their own behaviour, each driven where the example's scenes hold it.
     public class PartsTests : GameTest
     {
         static GameObject Find(string name) => Commands.Find(name, 1, false);
@@ -18,7 +18,7 @@ namespace Tests.Jobs
         static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.001f) =>
             Assert.True(Vector3.Distance(expected, actual) <= tolerance, $"expected {expected}, got {actual}");
 
-        // Job 29: the scene's grid is sized from its corners, its mesh lies on them, a placement colours the tapped cell.
+        // The scene's grid is sized from its corners, its mesh lies on them, a placement colours the tapped cell.
         [Fact]
         public void MapGrid_SizedFromItsCorners_MeshColoursTheTappedCell()
         {
@@ -55,7 +55,7 @@ namespace Tests.Jobs
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 
-        // Job 29: a tap just inside a cell's lower-left edge picks that cell (a tap there on row 0 must not cancel).
+        // A tap just inside a cell's lower-left edge picks that cell (a tap there on row 0 must not cancel).
         [Fact]
         public void MapGrid_ATapNearACellsLowerLeftEdgePicksThatCell()
         {
@@ -71,7 +71,7 @@ namespace Tests.Jobs
             Near(cell, Commands.Find("Mine(Clone)").transform.position);
         }
 
-        // Job 30: on the stand-in's 9:16 screen the field keeps full size and the grid mesh is not rescaled.
+        // On the stand-in's 9:16 screen the field keeps full size and the grid mesh is not rescaled.
         [Fact]
         public void GameScaler_KeepsTheFieldFullSizeOnA9By16Screen()
         {
@@ -84,7 +84,7 @@ namespace Tests.Jobs
             Assert.Equal(5f, mesh.vertices.Max(v => v.x), 4);
         }
 
-        // Job 30: the background strip scrolls at half the camera's x and wraps its tiles around.
+        // The background strip scrolls at half the camera's x and wraps its tiles around.
         [Fact]
         public void SpriteCycleParallax_LoopsTheBackgroundAfterTheCamera()
         {
@@ -105,7 +105,7 @@ namespace Tests.Jobs
             Assert.Equal(-3.6f, tile2.localPosition.x, 4);
         }
 
-        // Job 30: the king's shadow stays under him.
+        // The king's shadow stays under him.
         [Fact]
         public void Follow_KeepsTheShadowUnderTheKing()
         {
@@ -119,7 +119,7 @@ namespace Tests.Jobs
             Near(new Vector3(1, -3.3f, 0.1f), shadow.position);
         }
 
-        // Job 30: a character turns to the horizontal input, keeps its facing without input, and drives Forward.
+        // A character turns to the horizontal input, keeps its facing without input, and drives Forward.
         [Fact]
         public void CharacterMotion_FacesTheHorizontalInput()
         {
@@ -143,7 +143,7 @@ namespace Tests.Jobs
             Assert.Equal(1f, animator.GetFloat("Forward"));
         }
 
-        // Job 30: a blood effect shown by a hit plays its sound; the pool's others stay silent.
+        // A blood effect shown by a hit plays its sound; the pool's others stay silent.
         [Fact]
         public void PlaySound_PlaysWhenTheEffectIsShown()
         {
@@ -158,7 +158,7 @@ namespace Tests.Jobs
             Assert.Equal(new[] { shown }, sources.Where(s => s.isPlaying));
         }
 
-        // Job 30: a tab disabled by a challenge tints its own image and its icon.
+        // A tab disabled by a challenge tints its own image and its icon.
         [Fact]
         public void MultiImageButton_TintsAllItsImages()
         {
@@ -172,7 +172,7 @@ namespace Tests.Jobs
             Assert.Equal(Color.white, Find("usablesWeapnsButton").transform.GetChild(0).GetComponent<Image>().color);
         }
 
-        // Job 30: a zombie killed by a tap enters "Death", whose behaviour disables it.
+        // A zombie killed by a tap enters "Death", whose behaviour disables it.
         [Fact]
         public void ZombieDeathBehaviour_DisablesTheKilledZombie()
         {
@@ -187,7 +187,7 @@ namespace Tests.Jobs
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 
-        // Job 31: the hand control sits on the hand bone, in the same frame the IK poses it.
+        // The hand control sits on the hand bone, in the same frame the IK poses it.
         [Fact]
         public void Control_FollowsItsBone()
         {
@@ -206,7 +206,7 @@ namespace Tests.Jobs
             Assert.Equal(hand.rotation, control.rotation);
         }
 
-        // Job 31: the group drives the king's arm IK, then his tail IK, once a frame each.
+        // The group drives the king's arm IK, then his tail IK, once a frame each.
         [Fact]
         public void IkGroup_UpdatesItsIkInOrder()
         {
@@ -228,7 +228,7 @@ namespace Tests.Jobs
             protected override void DoSolverUpdate() => log.Add(name);
         }
 
-        // Job 31: the limb solver puts the king's hand on his grab point.
+        // The limb solver puts the king's hand on his grab point.
         [Fact]
         public void IkSolver2DLimb_ReachesTheGrabPoint()
         {
@@ -240,7 +240,7 @@ namespace Tests.Jobs
             Near(grab.position, hand.endPosition, 0.01f);
         }
 
-        // Job 31: the CCD solver bends the king's tail toward its target (just out of reach).
+        // The CCD solver bends the king's tail toward its target (just out of reach).
         [Fact]
         public void IkSolver2DCCD_TurnsTheTailToItsTarget()
         {

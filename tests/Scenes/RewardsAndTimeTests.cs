@@ -9,9 +9,9 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Tests.Jobs
+namespace Tests.Scenes
 {
-    // Jobs 12-17: level reward, boss reward, bonuses, time travel, pause/resume/quit with idle income, save and load.
+    // Level reward, boss reward, bonuses, time travel, pause/resume/quit with idle income, save and load.
     public class RewardsAndTimeTests : GameTest
     {
         static ulong Money => PlayerState.GameState.Money;
@@ -19,7 +19,7 @@ namespace Tests.Jobs
         static bool Pulsing => Commands.Find("adsButton").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("ShowAdButton");
 
         [Fact]
-        public void Job12_PendingLevelReward_ClaimButtonOpensTheDialogWhichPaysItOnce()
+        public void PendingLevelReward_ClaimButtonOpensTheDialogWhichPaysItOnce()
         {
             Start("SampleScene", () => PlayerPrefs.SetString("levelReward", "500"));
             Do("wait 1");
@@ -42,7 +42,7 @@ namespace Tests.Jobs
         [InlineData(1, ShowResult.Finished, 1000, 0)]   // the ad is watched: twice the reward
         [InlineData(1, ShowResult.Skipped, 0, 500)]     // skipped: nothing paid, the reward stays pending
         [InlineData(0, ShowResult.Failed, 1000, 0)]     // ads off: twice the reward at once, no ad
-        public void Job12_DoubleReward_PaysTwiceThroughAnAdOrAtOnceWithAdsOff(int ads, ShowResult result, int paid, int pending)
+        public void DoubleReward_PaysTwiceThroughAnAdOrAtOnceWithAdsOff(int ads, ShowResult result, int paid, int pending)
         {
             Advertisement.HostResult = result;
             Start("SampleScene", () => { PlayerPrefs.SetString("levelReward", "500"); PlayerPrefs.SetInt("premium_ads", ads); });
@@ -60,7 +60,7 @@ namespace Tests.Jobs
         [InlineData("click regularRewardButton", 4)]
         [InlineData("click doubleRewardButton", 8)]   // after the ad
         [InlineData("pause", 4)]                      // pausing pays an open panel
-        public void Job13_BossDayEnd_ShowsCrystalsMoneyAndPicture_AndPays(string how, int crystals)
+        public void BossDayEnd_ShowsCrystalsMoneyAndPicture_AndPays(string how, int crystals)
         {
             Start("SampleScene", () =>   // the shooter and the mortar win the boss level in about 10 s
             {
@@ -86,7 +86,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void Job14_AdBonus_PulsesAfterCooldown_WaitsUntilStarted_ThenCountsDownAndMultiplies()
+        public void AdBonus_PulsesAfterCooldown_WaitsUntilStarted_ThenCountsDownAndMultiplies()
         {
             Start("SampleScene");
             Do("wait 60");
@@ -153,7 +153,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void Job15_TimeTravel_ResetsToDayOneWithTheRewards()
+        public void TimeTravel_ResetsToDayOneWithTheRewards()
         {
             Start("SampleScene", () =>
             {
@@ -185,7 +185,7 @@ namespace Tests.Jobs
         }
     
         [Fact]
-        public void Job16_PauseCancelsPlacementAndSaves_ResumePaysIdleIncomeAndLevels_QuitSaves()
+        public void PauseCancelsPlacementAndSaves_ResumePaysIdleIncomeAndLevels_QuitSaves()
         {
             EngineHost.PrefsFile = Path.Combine(Path.GetTempPath(), "tC-" + Guid.NewGuid() + ".json");
             Start("SampleScene", () =>
@@ -224,7 +224,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void Job17_SaveAndLoad_RoundTripThroughThePrefsFile()
+        public void SaveAndLoad_RoundTripThroughThePrefsFile()
         {
             var file = Path.Combine(Path.GetTempPath(), "tC-" + Guid.NewGuid() + ".json");
             EngineHost.PrefsFile = file;

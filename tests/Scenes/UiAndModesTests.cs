@@ -9,9 +9,8 @@ using UnityEngine.UI;
 using Xunit;
 using static Example.Commands;
 
-namespace Tests.Jobs
+namespace Tests.Scenes
 {
-    // Jobs 18-22, 26, 27.
     public class UiAndModesTests : GameTest
     {
         static Sprite SpriteOf(string name, int n = 1) => Find(name, n, false).GetComponent<Image>().sprite;

@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Tests.Jobs
+namespace Tests.Scenes
 {
     // Shared by the weapon tests: a hand-written save, taps on grid cells, slot widgets by name.
     static class W
@@ -43,7 +43,7 @@ namespace Tests.Jobs
 
     public class WeaponsTests : GameTest
     {
-        // Job 8: the Shooter slot's texts, one upgrade, the weapon on the field in the saved suit, the hint; day locks.
+        // The Shooter slot's texts, one upgrade, the weapon on the field in the saved suit, the hint; day locks.
         [Fact]
         public void AutomaticUpgrade_PaysRaisesLevelPutsShooterOnFieldAndShowsSlotTexts()
         {
@@ -68,7 +68,7 @@ namespace Tests.Jobs
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 
-        // Job 8: with too little money the button is off, and a press that gets through anyway changes nothing.
+        // With too little money the button is off, and a press that gets through anyway changes nothing.
         [Fact]
         public void AutomaticUpgrade_TooLittleMoney_ChangesNothing()
         {
@@ -81,7 +81,7 @@ namespace Tests.Jobs
             Assert.False(W.Shown("automaticWeaposnHint"));
         }
 
-        // Job 8: the hint comes only with the first StandardShooter level, not for others, not after an ascend or a time travel.
+        // The hint comes only with the first StandardShooter level, not for others, not after an ascend or a time travel.
         [Theory]
         [InlineData(2, 0, 1f, true)]
         [InlineData(3, 0, 1f, false)]
@@ -99,7 +99,7 @@ namespace Tests.Jobs
             Assert.Equal(hint, W.Shown("automaticWeaposnHint"));
         }
 
-        // Job 8: from level 30 ascend replaces upgrade; it costs its price, adds an ascend and sets the level to 0.
+        // From level 30 ascend replaces upgrade; it costs its price, adds an ascend and sets the level to 0.
         [Fact]
         public void Ascend_FromLevel30_ReplacesUpgradeAndResetsTheLevel()
         {
@@ -118,7 +118,7 @@ namespace Tests.Jobs
             Assert.Equal("badge1", W.Get("ascendLevel", 2).GetComponent<Image>().sprite.name);
         }
 
-        // Job 9: each upgrade costs the shown price; one more in stock each time the per-day maximum rises.
+        // Each upgrade costs the shown price; one more in stock each time the per-day maximum rises.
         [Fact]
         public void ManualUpgrade_GrantsOneMoreWhenThePerDayMaximumRises()
         {
@@ -138,7 +138,7 @@ namespace Tests.Jobs
             Assert.True(W.Usable("useButton", 1));
         }
 
-        // Job 9: level 1 of a day restocks to the maximum, a later level does not; use needs both stock and a level.
+        // Level 1 of a day restocks to the maximum, a later level does not; use needs both stock and a level.
         [Theory]
         [InlineData(1, 2, true)]
         [InlineData(2, 0, false)]
@@ -152,7 +152,7 @@ namespace Tests.Jobs
             Assert.False(W.Usable("useButton", 2)); // the Bomb has no level
         }
 
-        // Job 10: use slows the game and shows the grid; taps move the preview; confirm spends one and uses it.
+        // Use slows the game and shows the grid; taps move the preview; confirm spends one and uses it.
         [Fact]
         public void Placement_TapsMoveThePreview_ConfirmSpendsOneTakesTheCellAndUsesIt()
         {
@@ -175,7 +175,7 @@ namespace Tests.Jobs
             Assert.True(W.Child<ParticleSystem>(mine, "placementParticles").isPlaying);
         }
 
-        // Job 10: a wide weapon is pushed inside the grid, refused over a taken cell; cancel and a tap off the grid cost nothing.
+        // A wide weapon is pushed inside the grid, refused over a taken cell; cancel and a tap off the grid cost nothing.
         [Fact]
         public void Placement_PushedInside_RefusedOverTakenCells_CancelIsFree()
         {
@@ -203,7 +203,7 @@ namespace Tests.Jobs
             Assert.Equal((1, 1f), (W.Manual(ManualWeaponType.BarbedWire).count, Time.timeScale));
         }
 
-        // Job 28: upgrades, a shot and a blast vibrate with the setting on; none once the settings button turns it off.
+        // Upgrades, a shot and a blast vibrate with the setting on; none once the settings button turns it off.
         [Theory]
         [InlineData(true, 4)]
         [InlineData(false, 0)]

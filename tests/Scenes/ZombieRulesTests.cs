@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-namespace Tests.Jobs
+namespace Tests.Scenes
 {
     // The rules of the scene's ZombieController that levels, banners, the boss timer and the weapons rest on.
     public class ZombieRulesTests : GameTest
